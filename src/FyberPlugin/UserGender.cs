@@ -1,0 +1,9 @@
+namespace FyberPlugin
+{
+	public enum UserGender
+	{
+		male,
+		female,
+		other
+	}
+}

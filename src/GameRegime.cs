@@ -1,0 +1,5 @@
+public enum GameRegime
+{
+	Missions,
+	Free
+}

@@ -1,0 +1,87 @@
+using UnityEngine;
+
+
+/*
+Скрипт оптимизации людей в городе на сцене.
+
+Управляет скриптами "PeopleAISimple.cs" основываясь на расстоянии до "игрока".
+
+Раз в 30 кадров проверяет расстояние до игрока: за пределами радиуса "150" метров
+отключает людей и их геймобъекты, в пределах радиуса - включает их обратно.
+
+Также вызывает процедуру "обновления" людей
+*/
+
+
+
+public class OptimizerSimple : MonoBehaviour 
+{
+    // ищем игрока
+    public Transform player;
+
+    // записываем все в этот массив
+    private Transform[] childs;
+    private GameObject[] goS;
+    private PeopleAISimple[] peopleAI;
+
+    // каждые 30 кадров бежим
+    private int timerCheckDist;
+
+    void Start()
+    {
+        peopleAI = gameObject.GetComponentsInChildren<PeopleAISimple>();
+
+        childs = new Transform[peopleAI.Length];
+        goS = new GameObject[peopleAI.Length];
+
+        for ( int i = 0; i < peopleAI.Length; i++) 
+        {
+            childs[i] = peopleAI[i].transform;
+            goS[i] = peopleAI[i].gameObject;
+        }
+    }
+
+    void Update()
+    {
+        timerCheckDist++;
+        // если время пришло
+        if (timerCheckDist > 30) 
+        {
+            timerCheckDist = 0;
+            // ищем позицию игрока
+            Vector3 pP = player.position;
+            // отдельный цикл для скриптов
+            for (int i = 0; i < childs.Length; i++)
+            {
+                // лазим по всем объектам перс и проверяем дистанцию до игрока
+                float distance = Vector2Opti.Distance(pP, childs[i].position);
+
+                // больше радиуса заданного- отключаем скрипты
+
+                if (distance > 150) 
+                {
+                    if (peopleAI[i].on)
+                    {
+                        peopleAI[i].on = false;
+                        goS[i].SetActive(false);
+                    }
+                }
+                // в пределах включаем
+                else 
+                {
+                    if (!peopleAI[i].on)
+                    {	
+	                    peopleAI[i].on = true;
+	                    goS[i].SetActive(true);
+					}
+                }
+            }
+        }
+
+        // отдельным циклом апдейтим параметры. вынесли через кучу за временной диапазон.
+		for ( int i = 0; i < peopleAI.Length; i++) {
+			if(peopleAI[i].on)peopleAI[i].UpdateC();
+			}        	
+    }
+
+}

@@ -1,0 +1,13 @@
+public enum QuestType
+{
+	killMans,
+	killAnimals,
+	coinsForDestroy,
+	Destroy,
+	kill,
+	surviveTime,
+	survive,
+	kik,
+	eatAndkill,
+	none
+}
