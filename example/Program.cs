@@ -68,6 +68,8 @@ public static class Program
     // What covers the game: the first-run tutorial and the ad panel.
     static void CloseOverlays()
     {
+        // The ad panel lies over everything else and pauses the game until it is closed.
+        if (Active("AdCanvas")) Click("CloseButton");
         for (int i = 0; i < 40 && Active("Tutorial"); i++)
         {
             var tutorial = Find("Tutorial");
@@ -80,7 +82,6 @@ public static class Program
                 foreach (var button in tutorial.GetComponentsInChildren<Button>())
                     if (button.name != "Clicker") { Click(button.name); break; }
         }
-        if (Active("AdCanvas")) Click("CloseButton");
         Run(2);
     }
 

@@ -18,6 +18,9 @@ public static class Scenes
         Host.RegisterPrefab("WhiteBlood", Prefab("WhiteBlood"));
         Host.RegisterPrefab("PLAYER1", Ragdoll<Restart>("PLAYER1"));
         Host.RegisterPrefab("Man1", Ragdoll<Respavn>("Man1"));
+        Host.RegisterPrefab("Man", Townsman("Man"));
+        Host.RegisterPrefab("PLAYER", PlayerBody(Prefab("PLAYER")).gameObject);
+        Host.RegisterPrefab("Projectile", Projectile());
     }
 
     // Building blocks
@@ -85,6 +88,16 @@ public static class Scenes
         var go = Prefab(name);
         Add<Rigidbody>(go);
         Add<T>(go);
+        return go;
+    }
+
+    /// <summary>A townsman: touched by the player, CharHit swaps it for its ragdoll (name + "1"), whose Respavn loads this back.</summary>
+    static GameObject Townsman(string name)
+    {
+        var go = Prefab(name);
+        go.tag = "Men";
+        Add<CapsuleCollider>(go);
+        Add<CharHit>(go);
         return go;
     }
 
@@ -159,33 +172,16 @@ public static class Scenes
 
         // The player
         var player = Root("PLAYER");
-        player.tag = "Player";
         player.transform.position = new Vector3(0, 1, 0);
-        var controller = Add<CharacterController>(player);
-        controller.center = Vector3.zero;
-        var rigidbody = Add<Rigidbody>(player);
-        rigidbody.isKinematic = true;
-        rigidbody.useGravity = false;
-        var reach = Add<SphereCollider>(player);
-        reach.isTrigger = true;
-        reach.radius = 3f;
-        Add<AudioSource>(player);
-        var animator = Add<Animator>(player);
-        var character = Add<Char_TP>(player);
-        character.gravityForce = 0.5f;
-        character.speedMove = 8f;
-        character.speedRotation = 120f;
-        character.jumpTime = 1f;
-        character.jumpSpeed = 6f;
-        character.stepsVolume = 1f;
-        character.walk = Clip("walk");
-        character.betonWalk = Clip("betonWalk");
-        character.plAnimator = animator;
+        var character = PlayerBody(player);
+        var rigidbody = player.GetComponent<Rigidbody>();
         var explosion = Explosion();
         var physics = Add<ObjectPhysics>(player);
         physics.npcCollderList = new List<GameObject>();
         physics.carCollderList = new List<GameObject>();
         physics.toDel = new List<GameObject>();
+        physics.poolmurl = new List<GameObject>();
+        physics.murPrefab = Helper(explosion);
         physics.explosionPrefab = explosion;
         physics.deathA = Clip("death");
         physics.Heand = Child(player, "Heand", true, 0, 1, 1.5f);
@@ -237,9 +233,9 @@ public static class Scenes
         var restart = UIButton(winMenu, "btnRestart");
         var next = UIButton(winMenu, "btnNext");
         var toMenu = UIButton(winMenu, "btnMenu");
-        UIButton(winMenu, "btnRateUs");
+        var rateUs = UIButton(winMenu, "btnRateUs");
         var pauseMenu = Child(gui, "PauseMenu", false);
-        UIButton(pauseMenu, "btnFreeGames");
+        var freeGames = UIButton(pauseMenu, "btnFreeGames");
         var window = Child(gui, "Window", false);
         Child(window, "Upper Buttons");
         Child(window, "MapBox");
@@ -259,6 +255,10 @@ public static class Scenes
         shop.star2 = StarRow(shopGO, "Stars2");
         shop.star3 = StarRow(shopGO, "Stars3");
         shop.attackbutton2 = Child(shopGO, "AttackButton2", false);
+        shop.Earn.onClick.AddListener(shop.EarnButton);
+        shop.healthGoldButton.GetComponent<Button>().onClick.AddListener(shop.UpHealth);
+        shop.Attak1GoldButton.GetComponent<Button>().onClick.AddListener(shop.UpAttak1);
+        shop.Attak2GoldButton.GetComponent<Button>().onClick.AddListener(shop.UpAttak2);
         var statGO = Child(window, "StatBox");
         var stats = Add<StatisticBox>(statGO);
         stats.level = Label(statGO, "Level"); stats.health = Label(statGO, "Health"); stats.energy = Label(statGO, "Energy");
@@ -314,7 +314,13 @@ public static class Scenes
         control.screenFader = fader;
         control.coinsText = Label(gui, "Coins");
         control.bazookaButton = bazookaButton.gameObject;
-        control.bazooka = Child(player, "Bazooka");
+        control.bazooka = Child(player, "Bazooka", true, 0.5f, 0.5f, 0);
+        control.bazooka.transform.localRotation = Quaternion.Euler(90, 0, 0);
+        var shooter = Add<Shooter>(control.bazooka);
+        shooter.gunMuzzle = Child(control.bazooka, "Muzzle", true, 0, 1.5f, 0);
+        shooter.projectile = Resources.Load<GameObject>("Projectile");
+        shooter.soundOnShot = "shot";
+        bazookaButton.onClick.AddListener(shooter.Shot);
         control.ammoText = Label(gui, "Ammo");
         control.tutorial = tutorialGO;
         control.LoseMenu = lose;
@@ -363,6 +369,9 @@ public static class Scenes
         restart.onClick.AddListener(main.Restart);
         next.onClick.AddListener(main.NextLevel);
         toMenu.onClick.AddListener(main.Menu);
+        Add<URLButton>(Root("URLButton"));
+        rateUs.onClick.AddListener(main.OpenGameURL);
+        freeGames.onClick.AddListener(main.OpenFreeGamesURL);
         loseRestart.onClick.AddListener(main.Restart);
 
         // Pickups along the road and a few pedestrians
@@ -374,6 +383,64 @@ public static class Scenes
         Add<Optimiser>(people).player = player.transform;
         for (int i = 0; i < 2; i++) Pedestrian(people, "Man" + (i + 1), new Vector3(20 + 10 * i, 0, -20), explosion);
         Activate();
+    }
+
+    /// <summary>The player's body: what Char_TP moves. The scene's player and the respawn prefab share it.</summary>
+    static Char_TP PlayerBody(GameObject player)
+    {
+        player.tag = "Player";
+        var controller = Add<CharacterController>(player);
+        controller.center = Vector3.zero;
+        var rigidbody = Add<Rigidbody>(player);
+        rigidbody.isKinematic = true;
+        rigidbody.useGravity = false;
+        var reach = Add<SphereCollider>(player);
+        reach.isTrigger = true;
+        reach.radius = 3f;
+        Add<AudioSource>(player);
+        var character = Add<Char_TP>(player);
+        character.gravityForce = 0.5f;
+        character.speedMove = 8f;
+        character.speedRotation = 120f;
+        character.jumpTime = 1f;
+        character.jumpSpeed = 6f;
+        character.stepsVolume = 1f;
+        character.walk = Clip("walk");
+        character.betonWalk = Clip("betonWalk");
+        character.plAnimator = Add<Animator>(player);
+        return character;
+    }
+
+    /// <summary>The bazooka's rocket: a trigger that explodes on its first contact and a solid body that targets feel.</summary>
+    static GameObject Projectile()
+    {
+        var go = Prefab("Projectile");
+        go.tag = "Projectile";
+        var body = Add<Rigidbody>(go);
+        body.useGravity = false;
+        var blast = Add<CapsuleCollider>(go);
+        blast.isTrigger = true;
+        blast.radius = 0.25f;
+        blast.height = 0.5f;
+        Add<SphereCollider>(go).radius = 0.25f;
+        var boom = Prefab("ProjectileExplosion");
+        Add<ParticleSystem>(boom);
+        Add<ProjectileLogic>(go).explosionPrefab = boom;
+        return go;
+    }
+
+    /// <summary>The summoned helper that ObjectPhysics clones and pools.</summary>
+    static GameObject Helper(GameObject explosion)
+    {
+        var go = new GameObject("Murl");
+        go.SetActive(false);
+        var body = Add<Rigidbody>(go);
+        body.isKinematic = true;
+        var trigger = Add<SphereCollider>(go);
+        trigger.isTrigger = true;
+        trigger.radius = 1f;
+        Add<Murl>(go).explosionPrefab = explosion;
+        return go;
     }
 
     static GameObject Explosion()

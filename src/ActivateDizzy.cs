@@ -12,9 +12,8 @@ public class ActivateDizzy : MonoBehaviour
 			// collectable while still dizzy.
 			dizzy.TurnOnDizzyTimer (2f * 60f);
 
-			// The coroutine is started before deactivation, because a disabled object cannot start
-			// coroutines.
-			StartCoroutine (RessurectItem (2f * 2f * 60f));
+			// The coroutine runs on the dizzy effect, because deactivating this object would end it.
+			dizzy.StartCoroutine (RessurectItem (2f * 2f * 60f));
 			gameObject.SetActive (false);
 
 			//Mission (dizzy mushroom)

@@ -65,6 +65,7 @@ public class AddScores : MonoBehaviour, IInterractible
             // it does not stop repeat triggers.
             block = true;
             AudioM.PlaySound(soundOnHit);
+            if (ev != null) ev(this);
 
             if (setInactiveAfterUse)
             {

@@ -55,7 +55,8 @@ public class BotController : MonoBehaviour {
 
 
 
-            for (int i = 0; i < objects_spawned.Count; i++)
+            // Walks backwards, since ReturnInPull removes the node from this list.
+            for (int i = objects_spawned.Count - 1; i >= 0; i--)
             {
                 // A destroyed object drops tracking of every spawned node without returning any of
                 // them to the pool.

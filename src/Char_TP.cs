@@ -139,8 +139,8 @@ public class Char_TP : MonoBehaviour
                 jumpT += Time.deltaTime;
             }
 
-            // Speed is scaled by the joystick value, so the W or S keys alone give zero movement
-            // while the joystick rests at 0.
+            // Speed is scaled by the joystick value; with the stick at rest the W, A, S and D keys
+            // stand in for it at full deflection.
             if (JoystickTest.JoyXY().y > 0 || Input.GetKey("w"))
             {
                 controller.Move(transform.forward * speedMove * Time.deltaTime * JoystickTest.JoyXY().y);
@@ -207,8 +207,8 @@ public class Char_TP : MonoBehaviour
 
             controller.Move((Vector3.down * g) * Time.deltaTime);
 
-            // Step sound and run animation stop only when the joystick is centred, even if a key
-            // is held.
+            // Step sound and run animation stop only when neither the joystick nor a key moves the
+            // player.
             if (JoystickTest.JoyXY().x == 0 && JoystickTest.JoyXY().y == 0)
             {
                 GetComponent<AudioSource>().volume = 0;

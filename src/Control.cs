@@ -155,7 +155,7 @@ public class Control : MonoBehaviour
         SetPause(true);
         AudioM.PlaySound("game_over");
         LoseMenu.SetActive(true);
-        dalayedGameOver = 0;
+        dalayedGameOver = 1;
         StartCoroutine(DelayedAd());
     }
     /// <summary>
@@ -188,7 +188,7 @@ public class Control : MonoBehaviour
         SetPause(true);
         AudioM.PlaySound("game_over");
         LoseMenu2.SetActive(true);
-        dalayedGameOver = 0;
+        dalayedGameOver = 1;
         StartCoroutine(DelayedAd());
     }
 

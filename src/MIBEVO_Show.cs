@@ -74,6 +74,7 @@ public class MIBEVO_Show : MonoBehaviour
     private void CloseFakeAd()
     {
         adCanvasGO.SetActive(false);
+        PauseOff();
     }
 
     static void InitializeIncentivized()
@@ -90,12 +91,9 @@ public class MIBEVO_Show : MonoBehaviour
 
     void PauseOn()
     {
-        // Records that time was already frozen so PauseOff can restore that pause; for example, a
-        // timeScale of 0 before PauseOn is still 0 after PauseOff.
-        if (Time.timeScale == 0)
-        {
-            isPause = true;
-        }
+        // Records that time was already frozen, other than by this panel itself, so PauseOff can
+        // restore that pause; for example, a timeScale of 0 before PauseOn is still 0 after PauseOff.
+        isPause = Time.timeScale == 0 && !adCanvasGO.activeSelf;
 
         Time.timeScale = 0;
         AudioListener.volume = 0;
@@ -127,6 +125,9 @@ public class MIBEVO_Show : MonoBehaviour
 
     public void ShowNow()
     {
+        timer_val = timer;
+        PauseOn();
+        ShowFakeAd("Advertisement");
     }
 
     public void ShowIncentivized()

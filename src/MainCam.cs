@@ -5,7 +5,7 @@ public class MainCam : MonoBehaviour {
 
 	void Update () {
 		if (target == null) {
-			target = GameObject.Find("GOAT");
+			target = GameObject.Find("PLAYER");
 		}
 	
 		transform.position = target.transform.position;

@@ -125,7 +125,7 @@ public class MenuController : MonoBehaviour
     public void RateUsURL()
     {
         Debug.Log("GameURL");
-        URLButton.instance.FreeGamesBtn();
+        URLButton.instance.RateUs();
     }
 	
     void Update()

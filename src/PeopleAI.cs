@@ -227,9 +227,9 @@ public class PeopleAI : MonoBehaviour
                     MainConroller.Instance.player.GetComponent<ObjectPhysics>().UdaliMi(gameObject);
 				}
 
-				// Invoke is scheduled only once here, because deactivating stops UpdateC and so
-				// Tick is not reached again while the object is inactive.
-				if (timerPush > 100) {
+				// Only on tick 101: the optimiser keeps calling UpdateC on the hidden body, which
+				// would otherwise schedule another respawn every frame.
+				if (timerPush == 101) {
 					gameObject.SetActive (false);
 					Invoke ("RegenerateChar", regenerationTime);
 				}
@@ -270,6 +270,7 @@ public class PeopleAI : MonoBehaviour
 			timerPush = 0;
 			push = false;
 			animator.enabled = true;
+			agent.enabled = true;
 			animator.SetInteger ("switch", 1);
 			agent.SetDestination (points [indexStart]);
 			agent.Resume ();

@@ -189,7 +189,7 @@ public class PeopleAISimple : MonoBehaviour
 					base.gameObject.GetComponent<Rigidbody>().isKinematic = false;
 					MainConroller.Instance.taskController.IncrementItem(ItemType.Man);
 				}
-				if (timerPush > 100)
+				if (timerPush == 101)
 				{
 					base.gameObject.SetActive(false);
 					Invoke("RegenerateChar", regenerationTime);

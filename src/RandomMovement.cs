@@ -10,7 +10,7 @@ public class RandomMovement : MonoBehaviour
 {
     private float randomValue;
     // Use this for initialization
-    void Start()
+    void OnEnable()
     {
         StartCoroutine(RandomMove());
         StartCoroutine(RotateChar());

@@ -113,8 +113,6 @@ public class TaskController : MonoBehaviour
 				}
 			});
 		}
-		// kill subscribes two handlers (here and below); the later one runs last, so the text ends
-		// up showing killmanes.
 		if (currentTask.questType == QuestType.kill)
 		{
 			if (currentTask.time > 0)
@@ -156,7 +154,7 @@ public class TaskController : MonoBehaviour
 				}
 			});
 		}
-		if (currentTask.questType == QuestType.kill)
+		if (currentTask.questType == QuestType.killMans)
 		{
 			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
 			{

@@ -29,7 +29,8 @@ public class Timer : MonoBehaviour
 
 	private void Start()
 	{
-		timerText.gameObject.SetActive(false);
+		// A countdown started from TaskController.Awake, which runs before this, keeps its text shown.
+		timerText.gameObject.SetActive(residualTime > 0f);
 		// Completion is recorded so a timer that runs out afterwards only hides itself.
 		MainConroller.Instance.taskController.MissionCompleted += PlayerCompletedMission;
 	}
@@ -51,7 +52,7 @@ public class Timer : MonoBehaviour
 			}
 			else
 			{
-				Control.control.GameOver();
+				Control.control.GameOverTime();
 			}
 			return;
 		}

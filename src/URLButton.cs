@@ -20,10 +20,10 @@ public class URLButton : MonoBehaviour {
 
     void SetCompanyName()
     {
-        // Takes the first 15 characters of the bundle identifier as the lookup key, so the bundle
-        // must be at least that long. When no case matches, companyName keeps its previous value,
-        // which starts as null.
-        string tag = bundle.Substring(0, 15); 
+        // Takes the bundle identifier's first two dot-separated parts as the lookup key (the company
+        // is the second part). When no case matches, companyName keeps its previous value, which
+        // starts as null.
+        string tag = string.Join(".", bundle.Split('.'), 0, 2); 
 
         switch (tag)
         {

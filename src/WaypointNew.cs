@@ -17,7 +17,7 @@ public class WaypointNew : MonoBehaviour {
     public bool noCollisions = true; //turn off the colission on the nodes
 
 	void TrafficLightCheck(){
-		
+		redLight = trafficLight.GetComponent<TrafficLight>().redLight;
 	}
 	void Awake()
 	{

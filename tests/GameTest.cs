@@ -47,7 +47,15 @@ public abstract class GameTest : IDisposable
             if (type.IsGenericTypeDefinition) continue;
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
+            // ConstructorInfo.Invoke does not run a type initializer a second time on .NET; a call in IL does.
+            if (type.TypeInitializer != null)
+            {
+                var init = new System.Reflection.Emit.DynamicMethod("init", null, Type.EmptyTypes, type.Module, true);
+                var il = init.GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                init.Invoke(null, null);
+            }
         }
         Scenes.Register();
     }

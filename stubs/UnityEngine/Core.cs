@@ -423,7 +423,8 @@ namespace UnityEngine
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             foreach (var pair in map)
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
-            if (copy.activeSelf) { copy.activeSelfFlag = false; copy.SetActive(true); }
+            // A registered prefab is kept inactive so that it never runs; its instances come out active.
+            if (copy.activeSelf || Host.prefabs.ContainsValue(source)) { copy.activeSelfFlag = false; copy.SetActive(true); }
             return map[original];
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (see README.md): colliders with world bounds, trigger messages,
 // raycasts, Rigidbody motion, CharacterController and NavMeshAgent. No collision response, except
-// that a CharacterController moving down stops on the solid collider beneath it.
+// that a CharacterController moving down stops on the solid collider beneath it; solid contacts of
+// a moving body only send OnCollisionEnter.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -66,6 +67,7 @@ namespace UnityEngine
             return a.Intersects(b);
         }
 
+        // As in Unity, a ray that starts inside a collider does not hit it.
         internal bool Raycast(Ray ray, out float distance)
         {
             distance = 0f;
@@ -74,7 +76,7 @@ namespace UnityEngine
             {
                 Vector3 oc = ray.origin - b.center;
                 float r = WorldRadius, bq = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r;
-                if (c <= 0f) return true;
+                if (c <= 0f) return false;
                 float disc = bq * bq - c;
                 if (bq > 0f || disc < 0f) return false;
                 distance = -bq - Mathf.Sqrt(disc);
@@ -91,7 +93,7 @@ namespace UnityEngine
                 if (tmin > tmax) return false;
             }
             distance = tmin;
-            return true;
+            return tmin > 0f;
         }
     }
 
@@ -182,8 +184,9 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(Collider, Collider)> colliding = new HashSet<(Collider, Collider)>();
 
-        internal static void Reset() { touching.Clear(); Rigidbody.all.Clear(); }
+        internal static void Reset() { touching.Clear(); colliding.Clear(); Rigidbody.all.Clear(); }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
@@ -213,12 +216,13 @@ namespace UnityEngine
             foreach (var body in Rigidbody.all.ToArray())
                 if (!body.destroyed && body.gameObject.activeInHierarchy) body.Integrate(dt);
             var live = Host.colliders.Where(c => c.Live).ToArray();
+            var box = live.Select(c => c.bounds).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
                 {
                     Collider a = live[i], b = live[j];
-                    if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
+                    if (!(a.isTrigger || b.isTrigger) || !box[i].Intersects(box[j]) || a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                 }
             foreach (var pair in now)
@@ -236,9 +240,27 @@ namespace UnityEngine
             }
             touching.Clear();
             touching.UnionWith(now);
+            // Solid pairs where one side has a non-kinematic body get OnCollisionEnter when they first touch.
+            var hits = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < live.Length; i++)
+                for (int j = i + 1; j < live.Length; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    if (a.isTrigger || b.isTrigger || !box[i].Intersects(box[j]) || a.gameObject == b.gameObject || !(Moving(a) || Moving(b)) || !a.Overlaps(b)) continue;
+                    hits.Add((a, b));
+                }
+            foreach (var pair in hits.Where(p => !colliding.Contains(p)).ToArray())
+            {
+                Send(pair.Item1, new Collision { collider = pair.Item2 }, "OnCollisionEnter");
+                Send(pair.Item2, new Collision { collider = pair.Item1 }, "OnCollisionEnter");
+            }
+            colliding.Clear();
+            colliding.UnionWith(hits);
         }
 
-        static void Send(Collider self, Collider other, string message)
+        static bool Moving(Collider c) { Rigidbody r = c.attachedRigidbody; return r != null && !r.isKinematic; }
+
+        static void Send(Collider self, object other, string message)
         {
             if (!self.Live) return;
             foreach (var b in self.GetComponents<MonoBehaviour>())
