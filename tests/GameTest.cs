@@ -42,6 +42,7 @@ public abstract class GameTest : IDisposable
         Input.SetMouseButton(0, false);
         Input.touches = new Touch[0];
         Screen.width = 1280; Screen.height = 720;
+        UnityEngine.Random.InitState(1);
         foreach (var type in typeof(PlayerData).Assembly.GetTypes())
         {
             if (type.IsGenericTypeDefinition) continue;
