@@ -217,13 +217,17 @@ namespace UnityEngine
                 if (!body.destroyed && body.gameObject.activeInHierarchy) body.Integrate(dt);
             var live = Host.colliders.Where(c => c.Live).ToArray();
             var box = live.Select(c => c.bounds).ToArray();
+            // Overlapping pairs: with a trigger they get trigger messages; solid pairs where one side
+            // has a non-kinematic body get OnCollisionEnter when they first touch.
             var now = new HashSet<(Collider, Collider)>();
+            var hits = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
                 {
                     Collider a = live[i], b = live[j];
-                    if (!(a.isTrigger || b.isTrigger) || !box[i].Intersects(box[j]) || a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
-                    now.Add((a, b));
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (!box[i].Intersects(box[j]) || a.gameObject == b.gameObject || !trigger && !(Moving(a) || Moving(b)) || !a.Overlaps(b)) continue;
+                    (trigger ? now : hits).Add((a, b));
                 }
             foreach (var pair in now)
             {
@@ -240,15 +244,6 @@ namespace UnityEngine
             }
             touching.Clear();
             touching.UnionWith(now);
-            // Solid pairs where one side has a non-kinematic body get OnCollisionEnter when they first touch.
-            var hits = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < live.Length; i++)
-                for (int j = i + 1; j < live.Length; j++)
-                {
-                    Collider a = live[i], b = live[j];
-                    if (a.isTrigger || b.isTrigger || !box[i].Intersects(box[j]) || a.gameObject == b.gameObject || !(Moving(a) || Moving(b)) || !a.Overlaps(b)) continue;
-                    hits.Add((a, b));
-                }
             foreach (var pair in hits.Where(p => !colliding.Contains(p)).ToArray())
             {
                 Send(pair.Item1, new Collision { collider = pair.Item2 }, "OnCollisionEnter");
