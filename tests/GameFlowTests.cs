@@ -36,12 +36,10 @@ public class GameFlowTests : GameTest
 
     // Helpers: what the player does and sees
 
-    static bool Shown(string name) { return Find(name) != null; }
-
-    /// <summary>Closes the ad panel as the player would, when it is up.</summary>
-    static void CloseAd()
+    /// <summary>Closes the ad panel as the player would, when it is up, and lets a frame pass.</summary>
+    static new void CloseAd()
     {
-        if (Shown("AdCanvas")) Press("CloseButton");
+        GameTest.CloseAd();
         Frames(1);
     }
 

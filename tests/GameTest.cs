@@ -96,6 +96,14 @@ public abstract class GameTest : IDisposable
         Frames(2);
     }
 
+    protected static bool Shown(string name) { return Find(name) != null; }
+
+    /// <summary>Closes the ad panel as the player would, when it is up.</summary>
+    protected static void CloseAd()
+    {
+        if (Shown("AdCanvas")) Press("CloseButton");
+    }
+
     protected static void AssertNoExceptions()
     {
         Assert.True(Host.Exceptions.Count == 0, string.Join("\n", Host.Exceptions));

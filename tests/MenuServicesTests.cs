@@ -26,8 +26,6 @@ public class MenuServicesTests : GameTest, IDisposable
 
     int OpenedCount { get { return Log.Split('\n').Count(l => l.StartsWith("Application.OpenURL: ")); } }
 
-    static bool Shown(string name) { return Find(name) != null; }
-
     /// <summary>Starts a mission and closes the ad that opens with it, as the player does.</summary>
     static void PlayMission(int level)
     {

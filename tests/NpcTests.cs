@@ -14,7 +14,7 @@ public class NpcTests : GameTest
     static void Suburb(int level = 0)
     {
         StartMission(level);
-        if (Find("CloseButton") != null) Press("CloseButton");
+        CloseAd();
         Random.InitState(6); // the same draws on every run
     }
 

@@ -16,7 +16,7 @@ public class PlayerWorldTests : GameTest
     static void Play(int level = 0)
     {
         StartMission(level);
-        if (Find("CloseButton") != null) Press("CloseButton");
+        CloseAd();
         Run(0.1f);
     }
 
