@@ -236,6 +236,9 @@ public static class Scenes
         var rateUs = UIButton(winMenu, "btnRateUs");
         var pauseMenu = Child(gui, "PauseMenu", false);
         var freeGames = UIButton(pauseMenu, "btnFreeGames");
+        var resume = UIButton(pauseMenu, "btnResume");
+        var pauseRestart = UIButton(pauseMenu, "btnRestart");
+        var pauseToMenu = UIButton(pauseMenu, "btnMenu");
         var window = Child(gui, "Window", false);
         Child(window, "Upper Buttons");
         Child(window, "MapBox");
@@ -264,18 +267,21 @@ public static class Scenes
         stats.level = Label(statGO, "Level"); stats.health = Label(statGO, "Health"); stats.energy = Label(statGO, "Energy");
         stats.hunger = Label(statGO, "Hunger"); stats.mission = Label(statGO, "Mission");
         stats.b2 = Add<Image>(Child(statGO, "B2"));
+        var closeWindow = UIButton(window, "btnClose");
         var gameMenu = Child(gui, "GameMenu");
         var buttons = Child(gameMenu, "buttons");
         var attack = UIButton(buttons, "AttackButton", true, 1100, 150);
         var attackDown = UIButton(buttons, "AttackButtonDown", true, 1100, 300);
         var jump = UIButton(buttons, "JumpButton", true, 1200, 150);
         var whale = UIButton(gameMenu, "WhaleMenu");
+        var pause = UIButton(gameMenu, "btnPause");
         var bazookaButton = UIButton(buttons, "BazookaButton");
         var attackButtons = Add<AttackButton>(buttons);
         attackButtons.but2 = attackDown.gameObject;
         var lose = Child(gui, "LoseMenu", false);
         var loseRestart = UIButton(lose, "btnRestart");
         var lose2 = Child(gui, "LoseMenu2", false);
+        var lose2Restart = UIButton(lose2, "btnRestart");
         var progress = Label(gui, "Progress");
         var missionText = Label(gui, "MissionText");
         var textManager = Add<TextManager>(Child(gui, "TextManager"));
@@ -351,7 +357,7 @@ public static class Scenes
         tasks.arrow = Child(player, "Arrow", true, 0, 3, 0).transform;
         var target = Root("MissionZone");
         target.transform.position = new Vector3(0, 0, 40);
-        tasks.tasks = new[]
+        var kinds = new[]
         {
             new Task { description = "Free roam: explore the suburb", special_name = "Free roam", questType = QuestType.none, actionRequired = ItemType.No },
             new Task { description = "Collect 3 coins\\nThey lie along the road", special_name = "Coins", questType = QuestType.kill, actionRequired = ItemType.Coin, quantityActionRequired = 3, reward = 100 },
@@ -359,6 +365,9 @@ public static class Scenes
             new Task { description = "Collect 3 coins in 30 seconds", special_name = "Hurry", questType = QuestType.kill, actionRequired = ItemType.Coin, quantityActionRequired = 3, time = 30, reward = 200 },
             new Task { description = "Reach the park", special_name = "Walk", questType = QuestType.none, actionRequired = ItemType.No, radius = 5, position = target.transform, reward = 50, copAggroLvL = 1 },
         };
+        // Free roam, then the four mission kinds in turn for levels 1 to 30, as many as the level grid holds.
+        tasks.tasks = new Task[31];
+        for (int i = 0; i < 31; i++) tasks.tasks[i] = kinds[i == 0 ? 0 : (i - 1) % 4 + 1];
 
         var main = Add<MainConroller>(Root("MainConroller"));
         main.taskController = tasks;
@@ -373,6 +382,13 @@ public static class Scenes
         rateUs.onClick.AddListener(main.OpenGameURL);
         freeGames.onClick.AddListener(main.OpenFreeGamesURL);
         loseRestart.onClick.AddListener(main.Restart);
+        lose2Restart.onClick.AddListener(main.Restart);
+        pause.onClick.AddListener(() => { pauseMenu.SetActive(true); control.SetPause(true); });
+        resume.onClick.AddListener(() => { pauseMenu.SetActive(false); control.SetPause(false); });
+        pauseRestart.onClick.AddListener(main.Restart);
+        pauseToMenu.onClick.AddListener(main.Menu);
+        whale.onClick.AddListener(() => { window.SetActive(true); main.Pause(); });
+        closeWindow.onClick.AddListener(() => { window.SetActive(false); main.Play(); });
 
         // Pickups along the road and a few pedestrians
         var pickups = Root("Pickups");

@@ -68,11 +68,7 @@ public class GameFlowTests : GameTest
 
     static int Count(string text, string part) { return text.Split(part).Length - 1; }
 
-    static void OpenWindow()
-    {
-        Find("GUICanvas").transform.Find("Window").gameObject.SetActive(true);
-        Frames(1);
-    }
+    static void OpenWindow() { Press("WhaleMenu"); Frames(1); }
 
     // 1. Main menu
 
@@ -169,7 +165,7 @@ public class GameFlowTests : GameTest
         OpenWindow();
         Assert.Equal("Coins", Get<StatisticBox>("StatBox").mission.text);
         Assert.Equal("100", Get<StatisticBox>("StatBox").health.text);
-        Find("Window").SetActive(false);
+        Press("btnClose");
 
         for (int i = 1; i <= 3; i++)
         {
@@ -552,7 +548,6 @@ public class GameFlowTests : GameTest
         }
         Assert.Equal("Good luck!", TextOf("Message"));
         Assert.Same(Find("GUICanvas").transform.Find("GameMenu"), Find("WhaleMenu").transform.parent);
-        MainConroller.Instance.Pause();
         Click();
         Assert.False(Shown("Tutorial"));
         Assert.False(Shown("Window"));

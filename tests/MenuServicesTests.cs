@@ -178,8 +178,7 @@ public class MenuServicesTests : GameTest, IDisposable
 
         Press("btnRateUs");
         Assert.True(Opened("market://details?id=com.evrotro.dogsim"), Log);
-        // The pause menu, opened as its pause button does.
-        Find("GUICanvas").transform.Find("PauseMenu").gameObject.SetActive(true);
+        Press("btnPause");
         Press("btnFreeGames");
         Assert.True(Opened("market://search?q=pub:Northwind+Studio"), Log);
         AssertNoExceptions();
