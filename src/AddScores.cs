@@ -40,7 +40,7 @@ public class AddScores : MonoBehaviour, IInterractible
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        if(other.transform.tag == "Player")
+        if(other.transform.tag == "Player" && !block)
         {
             if (score!= 0)
             {
@@ -61,8 +61,7 @@ public class AddScores : MonoBehaviour, IInterractible
                 MainConroller.Instance.taskController.IncrementItem(ItemType.Bazooka);
             }
 
-            // block is set here and cleared on regeneration, but this handler never reads it, so
-            // it does not stop repeat triggers.
+            // block stops repeat triggers until Regenerate clears it.
             block = true;
             AudioM.PlaySound(soundOnHit);
             if (ev != null) ev(this);

@@ -24,12 +24,13 @@ public class MIBEVO_Show : MonoBehaviour
     private float timer_val;
 
     private bool isPause = false;
+    private bool incentivized = false;
     
     private GameObject adCanvasGO;
     private Button fakeAdevertButton;
     private Text fakeAdevertText;
 
-    public static bool IncentivizedAvailable { get { return false; } }
+    public static bool IncentivizedAvailable { get { return !Instance.adCanvasGO.activeSelf; } }
 
     void Awake()
     {
@@ -75,6 +76,9 @@ public class MIBEVO_Show : MonoBehaviour
     {
         adCanvasGO.SetActive(false);
         PauseOff();
+        // Only closing a rewarded showing pays, and once.
+        if (incentivized && IncentivizedComplited != null) IncentivizedComplited();
+        incentivized = false;
     }
 
     static void InitializeIncentivized()
@@ -132,5 +136,7 @@ public class MIBEVO_Show : MonoBehaviour
 
     public void ShowIncentivized()
     {
+        ShowNow();
+        incentivized = true;
     }
 }

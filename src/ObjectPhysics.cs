@@ -108,7 +108,7 @@ public class ObjectPhysics : MonoBehaviour {
 
 	void OnTriggerStay(Collider other)
 	{
-		// Stay only adds targets during the one-frame window opened by Uplist; Enter and Exit
+		// Stay only adds targets during the one-step window opened by Uplist; Enter and Exit
 		// handle the lists the rest of the time.
 		if (updateLists)
 		{
@@ -133,15 +133,15 @@ public class ObjectPhysics : MonoBehaviour {
 	bool updateLists = false;
 
 	/// <summary>
-	/// Clears both target lists, then lets OnTriggerStay rebuild them for one frame. This drops
-	/// objects that were destroyed, thrown or eaten without an exit event firing.
+	/// Clears both target lists, then lets OnTriggerStay rebuild them in the next physics step. This
+	/// drops objects that were destroyed, thrown or eaten without an exit event firing.
 	/// </summary>
 	IEnumerator Uplist()
 	{
 		npcCollderList.Clear();
 		carCollderList.Clear();
 		updateLists = true;
-		yield return new WaitForEndOfFrame();
+		yield return new WaitForFixedUpdate();
 		updateLists = false;
 	}
 	/// <summary>

@@ -77,7 +77,7 @@ public class UpgradeBox : MonoBehaviour
         star2.setStars(PlayerData.attak1lvl-1);
         if (PlayerData.attak2lvl <= 0)
         { Attak2.text = (500).ToString(); }
-        else { attackbutton2.SetActive(true); Attak2.text = (500 + PlayerData.attak2lvl * 50).ToString(); }
+        else { attackbutton2.SetActive(true); Attak2.text = (PlayerData.attak2lvl <= 1 ? 500 : 500 + PlayerData.attak2lvl * 70).ToString(); }
         star3.setStars(PlayerData.attak2lvl - 1);
         coinText.text = Control.score.ToString(); 
     }

@@ -473,7 +473,7 @@ public class GameFlowTests : GameTest
         Assert.Equal("200", TextOf("HealthPrice"));
         Assert.Equal("300", TextOf("Attak1Price"));
         Assert.Equal("500", Get<UpgradeBox>("UpgradeBox").coinText.text);
-        Assert.False(Get<Button>("Earn").interactable); // no ad to watch
+        Assert.True(Get<Button>("Earn").interactable);
 
         Press("HealthGold");
         Assert.Equal(300, Control.score);
@@ -495,6 +495,20 @@ public class GameFlowTests : GameTest
         Assert.Equal(0, Control.score);
         Assert.Equal(1, PlayerData.lvlHealth);
         Assert.Equal("230", TextOf("HealthPrice"));
+
+        for (int i = 1; i <= 2; i++)
+        {
+            Press("Earn");
+            Assert.True(Shown("AdCanvas"));
+            Frames(1);
+            CloseAd();
+            Frames(1);
+            Assert.Equal(150 * i, PlayerPrefs.GetInt("GoldCurrent"));
+        }
+        Assert.Equal("300", Get<UpgradeBox>("UpgradeBox").coinText.text);
+        MIBEVO_Show.Instance.ShowNow();
+        CloseAd(); // an interstitial pays nothing
+        Assert.Equal(300, Control.score);
         AssertNoExceptions();
     }
 
@@ -520,6 +534,7 @@ public class GameFlowTests : GameTest
         Control.score = gold;
         OpenWindow();
         var shop = Get<UpgradeBox>("UpgradeBox");
+        if (item != "Attak3") Assert.Equal((bought ? gold : gold + 1).ToString(), TextOf(item + "Price"));
         typeof(UpgradeBox).GetMethod("Up" + item).Invoke(shop, null);
         Assert.Equal(bought ? 0 : gold, Control.score);
         Assert.Equal(bought ? level + 1 : level, (int)levels[item].GetValue(null));

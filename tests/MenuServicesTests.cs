@@ -251,6 +251,7 @@ public class MenuServicesTests : GameTest, IDisposable
     [InlineData("com.gamemaverick.tiger", "", "", "http://studio-main.example/privacy/", "")]
     [InlineData("com.jackpotgames.bear", "Bear", "", "http://studio-delta.example/privacy/", "&title=Bear")]
     [InlineData("com.example.animalgame", "", "Roar", "", "&description=Roar")]
+    [InlineData("com.renvezo.ox", "", "", "http://studio-gamma.example/privacy/", "")]
     public void SocialLinksFollowTheBundleAndTheOptionalTexts(string bundle, string title, string description, string privacy, string vkTail)
     {
         AMenu.off_ctr = true;

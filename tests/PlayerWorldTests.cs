@@ -263,13 +263,17 @@ public class PlayerWorldTests : GameTest
         Play();
         var pickup = Scenes.Pickup(Scenes.Root("Bonus"), "Bonus", 10, 0, 0, hide, regenerate, 0, 0, -10);
         Scenes.Activate();
+        int gold = Gold;
         Walk(0, -10);
+        Assert.Equal(gold + 10, Gold); // once, though the player has two colliders
         Assert.Equal(!hide, pickup.activeSelf);
         Walk(0, -30);
         Wait(239);
         Assert.Equal(!hide, pickup.activeSelf);
         Wait(2);
         Assert.Equal(!hide || regenerate, pickup.activeSelf);
+        Walk(0, -10);
+        Assert.Equal(gold + (regenerate ? 20 : 10), Gold);
         AssertNoExceptions();
     }
 
@@ -397,12 +401,17 @@ public class PlayerWorldTests : GameTest
         var bot = Bot(new Vector3(0, 1, 2));
         Scenes.Activate();
         Run(0.1f);
-        Press("AttackButton");
+        Player.AddComponent<Presser>();
+        Run(0.02f);
+        Frames(1, 0.01f); // a frame without a physics step
         Run(wait);
         Press("AttackButton");
         Assert.Equal(left, bot.healthCurrent);
         AssertNoExceptions();
     }
+
+    // Presses the attack button in Update, where the engine's event system handles a press.
+    class Presser : MonoBehaviour { void Update() { Press("AttackButton"); Destroy(this); } }
 
     [Theory]
     [InlineData(true)]

@@ -93,6 +93,7 @@ namespace UnityEngine
                 Time.inFixedStep = true;
                 Broadcast("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
+                ResumeCoroutines(false, true);
                 Time.inFixedStep = false;
                 RunStarts();
             }
@@ -182,7 +183,7 @@ namespace UnityEngine
             }
         }
 
-        static void ResumeCoroutines(bool endOfFrame)
+        static void ResumeCoroutines(bool endOfFrame, bool afterPhysics = false)
         {
             foreach (var co in coroutines.ToArray())
             {
@@ -190,7 +191,8 @@ namespace UnityEngine
                 object w = co.waitingFor;
                 bool ready;
                 if (w is WaitForEndOfFrame) ready = endOfFrame;
-                else if (endOfFrame) ready = false;
+                else if (w is WaitForFixedUpdate) ready = afterPhysics;
+                else if (endOfFrame || afterPhysics) ready = false;
                 else if (w is WaitForSeconds) ready = Time.time >= co.resumeTime - 1e-5f;
                 else if (w is Coroutine other) ready = other.finished;
                 else if (w is WWW www) ready = www.isDone;

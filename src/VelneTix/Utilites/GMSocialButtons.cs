@@ -1,7 +1,7 @@
 /*
  * Wires the privacy-policy button and two share buttons so that each opens a web page when
  * pressed. Start reads the app's bundle identifier first, and all three URL builders depend on it.
- * The privacy page is chosen from a fixed set by the bundle's first 15 characters. Both share
+ * The privacy page is chosen from a fixed set by the bundle's company part. Both share
  * links point at the app's store page, built from that same bundle.
  */
 using System;
@@ -81,9 +81,10 @@ namespace VelneTix.Utilites
 
         private string GetPrivacyURL()
         {
-            // The first 15 characters of the bundle pick the page; an unknown prefix logs an error
-            // and the button is wired to an empty string.
-            switch (bundle.Substring(0, 15))
+            // The bundle's first two parts (the company), to at most 15 characters, pick the page;
+            // an unknown company logs an error and the button is wired to an empty string.
+            string company = string.Join(".", bundle.Split('.'), 0, 2);
+            switch (company.Substring(0, Math.Min(company.Length, 15)))
             {
                 case "com.gamemaveric": 
                     return "http://studio-main.example/privacy/";
