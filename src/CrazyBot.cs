@@ -307,6 +307,7 @@ public class CrazyBot : MonoBehaviour
         indicator.value = (float)currentHealth / health;
         if (currentHealth <= 0)
         {
+            if (СrazyBotsController.Instance.aLiveBots.Remove(gameObject)) СrazyBotsController.Instance.poolBots.Add(gameObject);
             gameObject.SetActive(false);
             return false;
         }
@@ -351,6 +352,7 @@ public class CrazyBot : MonoBehaviour
         if (currentHealth <= 0)
         {
             MainConroller.Instance.taskController.IncrementItem(itemType);
+            if (СrazyBotsController.Instance.aLiveBots.Remove(gameObject)) СrazyBotsController.Instance.poolBots.Add(gameObject);
             gameObject.SetActive(false);
         }
     }

@@ -186,7 +186,8 @@ public class ObjectPhysics : MonoBehaviour {
 								StartCoroutine (ReturnControl ());
 							}
 							hittedItem = npcGO.GetComponent<ItemInfo> ();
-							MainConroller.Instance.taskController.KikItem (ai.manItemType);
+							if (ai)
+								MainConroller.Instance.taskController.KikItem (ai.manItemType);
 							AddScores (hittedItem);
 
 

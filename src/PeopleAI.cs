@@ -236,6 +236,8 @@ public class PeopleAI : MonoBehaviour
 
 			} else {
 
+				// Only the first tick after a Push still finds StateAI.Push, so one kick counts once.
+				if (stateAI == StateAI.Push) MainConroller.Instance.taskController.IncrementItem(ItemType.Mankik);
 				stateAI = StateAI.Forw;
 				animator.SetInteger ("switch", 2);
 				agent.SetDestination (points [indexStart]);
@@ -247,7 +249,6 @@ public class PeopleAI : MonoBehaviour
                     MainConroller.Instance.taskController.IncrementItem(manItemType);
                     isKik = false;
                 }
-                MainConroller.Instance.taskController.IncrementItem(ItemType.Mankik);
 			
                     if (Vector3.Distance(gameObject.transform.position, MainConroller.Instance.player.transform.position) < 10f)
                     {

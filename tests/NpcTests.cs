@@ -359,8 +359,11 @@ public class NpcTests : GameTest
         Assert.True(RunUntil(() => Control.Health < 100, 300));
         Assert.InRange(100 - Control.Health, 5, 9);
         var fighter = bots.aLiveBots.First(b => Flat(b.transform.position, Player.transform.position) < 3);
-        for (int i = 0; i < 6 && fighter.activeSelf; i++) { Press("AttackButton"); Seconds(1.1f); }
+        for (int i = 0; i < 6 && fighter.activeSelf; i++) { Seconds(1.1f); Press("AttackButton"); }
         Assert.False(fighter.activeSelf);
+        Assert.Equal(new[] { fighter }, bots.poolBots); // out of the live list, which the bots pick targets from
+        Assert.True(RunUntil(() => fighter.activeSelf, 5)); // the arena refills with it
+        Assert.Equal(2, bots.aLiveBots.Count);
         Assert.Contains(ItemType.Zombi, counted);
         AssertNoExceptions();
     }
@@ -377,6 +380,7 @@ public class NpcTests : GameTest
         var agent = victim.GetComponent<NavMeshAgent>();
         Assert.Equal(alive, victim.GetComponent<CrazyBot>().GetDamage(damage, attacker));
         Assert.Equal(alive, victim.activeSelf);
+        Assert.Equal(alive, bots.aLiveBots.Contains(victim));
         if (flees) Assert.True(agent.speed == 6f && !agent.isStopped && Flat(agent.destination, victim.transform.position) >= 5);
         AssertNoExceptions();
     }
@@ -469,6 +473,7 @@ public class NpcTests : GameTest
         Assert.Equal(3.3f, other.GetComponent<NavMeshAgent>().speed);
         Assert.True(other.activeSelf);
         Seconds(1.5f); // the player gets his breath back
+        Assert.Equal(1, counted.Count(t => t == ItemType.Mankik)); // one kick, one count
 
         for (int round = 0; round < 2; round++)
         {
@@ -541,7 +546,6 @@ public class NpcTests : GameTest
         var ragdoll = Find("Man1(Clone)");
         Assert.True(Vector3.Distance(new Vector3(8, 0, 8), ragdoll.transform.position) < 0.01f);
         Assert.NotNull(ragdoll.transform.Find("WhiteBlood(Clone)"));
-        ragdoll.GetComponent<Rigidbody>().isKinematic = true; // it lies on the ground: the stand-in has no collision response
 
         Player.transform.position = new Vector3(0, 1, 0);
         Seconds(2.5f);

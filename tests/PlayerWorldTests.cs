@@ -356,6 +356,17 @@ public class PlayerWorldTests : GameTest
         Assert.True(man.GetComponent<PeopleAI>().health <= 0);
         Run(3);
         Assert.False(man.activeSelf);
+
+        var walker = Scenes.Root("Walker"); // a PeopleAISimple walker has no PeopleAI
+        walker.tag = "Men";
+        walker.transform.position = new Vector3(0.26f, 0, 0);
+        Scenes.Add<BoxCollider>(walker); // its top lies between the player's feet and his centre
+        Scenes.Add<ItemInfo>(walker).scores = 5;
+        Scenes.Activate();
+        Run(1);
+        Press("AttackButton");
+        Assert.Equal(gold + 27 + 5, Gold);
+        Assert.Equal(1f, Player.transform.position.y, 3); // he stands on the ground, not on the walker beside him
         AssertNoExceptions();
     }
 

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (see README.md): colliders with world bounds, trigger messages,
 // raycasts, Rigidbody motion, CharacterController and NavMeshAgent. No collision response, except
-// that a CharacterController moving down stops on the solid collider beneath it; solid contacts of
-// a moving body only send OnCollisionEnter.
+// that a CharacterController moving down and a body falling under gravity stop on the top of the
+// solid collider beneath them; solid contacts of a moving body only send OnCollisionEnter.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -138,14 +138,8 @@ namespace UnityEngine
             if (motion.y < 0f)
             {
                 Bounds b = bounds;
-                float bottom = b.min.y, floor = float.MinValue;
-                var ray = new Ray(new Vector3(b.center.x, b.center.y, b.center.z), Vector3.down);
-                foreach (var c in Host.colliders)
-                {
-                    if (c == this || c.isTrigger || !c.Live || c.transform.IsChildOf(transform)) continue;
-                    if (c.Raycast(ray, out float d)) floor = Mathf.Max(floor, b.center.y - d);
-                }
-                if (floor > float.MinValue && floor <= bottom + 1e-4f && bottom + motion.y < floor)
+                float bottom = b.min.y, floor = Physics.Floor(transform, new Vector3(b.center.x, bottom, b.center.z));
+                if (bottom + motion.y < floor)
                 {
                     motion.y = floor - bottom;
                     isGrounded = true;
@@ -253,6 +247,20 @@ namespace UnityEngine
             colliding.UnionWith(hits);
         }
 
+        // The highest top of a solid collider under the point, at or below it; the colliders of
+        // self and its children are left out, and so are those beside it that reach above it.
+        internal static float Floor(Transform self, Vector3 feet)
+        {
+            float floor = float.MinValue;
+            var ray = new Ray(feet + Vector3.up, Vector3.down);
+            foreach (var c in Host.colliders)
+            {
+                if (c.isTrigger || !c.Live || c.transform.IsChildOf(self)) continue;
+                if (c.Raycast(ray, out float d) && d >= 1f - 1e-4f) floor = Mathf.Max(floor, ray.origin.y - d);
+            }
+            return floor;
+        }
+
         static bool Moving(Collider c) { Rigidbody r = c.attachedRigidbody; return r != null && !r.isKinematic; }
 
         static void Send(Collider self, object other, string message)
@@ -297,7 +305,11 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             if (useGravity) velocity += Physics.gravity * dt;
-            transform.position += velocity * dt;
+            Vector3 step = velocity * dt, at = transform.position;
+            // A falling body comes to rest on the top of the solid collider under its position.
+            float floor = useGravity && step.y < 0f ? Physics.Floor(transform, at) : float.MinValue;
+            if (at.y + step.y < floor) { step.y = floor - at.y; velocity.y = 0f; }
+            transform.position += step;
         }
     }
 
