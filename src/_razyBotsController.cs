@@ -62,6 +62,8 @@ public class СrazyBotsController : MonoBehaviour {
             // Takes the last pooled entry, so the pool shrinks from its end.
             z = poolBots[poolBots.Count - 1];
             poolBots.Remove(z);
+            // A pooled bot died, so it comes back with full health.
+            z.GetComponent<CrazyBot>().currentHealth = z.GetComponent<CrazyBot>().health;
 
         }
         else

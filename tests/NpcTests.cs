@@ -363,6 +363,7 @@ public class NpcTests : GameTest
         Assert.False(fighter.activeSelf);
         Assert.Equal(new[] { fighter }, bots.poolBots); // out of the live list, which the bots pick targets from
         Assert.True(RunUntil(() => fighter.activeSelf, 5)); // the arena refills with it
+        Assert.Equal(fighter.GetComponent<CrazyBot>().health, fighter.GetComponent<CrazyBot>().currentHealth);
         Assert.Equal(2, bots.aLiveBots.Count);
         Assert.Contains(ItemType.Zombi, counted);
         AssertNoExceptions();
