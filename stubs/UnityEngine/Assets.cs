@@ -16,19 +16,16 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public int depth { get; set; }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
+            return new Sprite { texture = texture };
         }
     }
 
@@ -41,8 +38,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
         public Material(Shader shader) { this.shader = shader; }
         public Shader shader { get; set; }
@@ -51,17 +46,12 @@ namespace UnityEngine
         public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
         public Vector4 GetVector(string name) { return vectors.TryGetValue(name, out Vector4 v) ? v : default(Vector4); }
-        public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) { return colors.TryGetValue(name, out Color v) ? v : default(Color); }
-        public void SetTexture(string name, Texture value) { textures[name] = value; }
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture v) ? v : null; }
     }
 
     public class AudioClip : Object { }
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 }

@@ -28,8 +28,7 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Host.QueueDestroy(obj, t); }
+        public static void Destroy(Object obj) { if (!IsNull(obj)) Host.QueueDestroy(obj, 0f); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -56,7 +55,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params System.Type[] components)
         {
             this.name = name;
@@ -87,8 +85,6 @@ namespace UnityEngine
             Lifecycle.HierarchyChanged(this, before);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         internal void Attach(Component c)
         {
             c.go = this;
@@ -107,21 +103,19 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (var c in components) if (!c.destroyed && c is T t) return t; return default(T); }
-        public Component GetComponent(System.Type type) { foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(transform, list, includeInactive);
+            Collect(transform, list);
             return list.ToArray();
         }
-        static void Collect<T>(Transform t, List<T> list, bool includeInactive)
+        static void Collect<T>(Transform t, List<T> list)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+            if (!t.gameObject.activeInHierarchy) return;
             list.AddRange(t.gameObject.GetComponents<T>());
-            foreach (var child in t.children.ToArray()) Collect(child, list, includeInactive);
+            foreach (var child in t.children.ToArray()) Collect(child, list);
         }
         public T GetComponentInParent<T>()
         {
@@ -153,7 +147,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Host.gameObjects.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
@@ -166,14 +159,12 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public string tag { get { return go.tag; } }
         public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(System.Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
@@ -203,11 +194,9 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.finished = true; }
         public void StopAllCoroutines() { Host.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -222,7 +211,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -239,7 +227,7 @@ namespace UnityEngine
             set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
@@ -250,7 +238,6 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 translation) { position += TransformDirection(translation); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
@@ -260,7 +247,6 @@ namespace UnityEngine
             position += relativeTo != null ? relativeTo.TransformDirection(v) : v;
         }
         public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void LookAt(Transform target) { LookAt(target.position); }
         public void LookAt(Vector3 worldPosition)
         {
@@ -298,7 +284,6 @@ namespace UnityEngine
             parentT.children.Remove(this);
             parentT.children.Insert(System.Math.Max(0, System.Math.Min(index, parentT.children.Count)), this);
         }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -317,7 +302,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get { return new Vector2(localPos.x, localPos.y); } set { localPos = new Vector3(value.x, value.y, localPos.z); } }
-        public Vector2 sizeDelta;
     }
 
     static class Messages

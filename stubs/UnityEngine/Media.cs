@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (see README.md): animation, sound, cameras, lights, renderers and
 // particles. Nothing is drawn or heard: each keeps the values the scripts give it.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,44 +12,31 @@ namespace UnityEngine
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public float speed = 1f;
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out var v) ? v : 0; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
         public void SetTrigger(string name) { bools[name] = true; }
-        public void ResetTrigger(string name) { bools[name] = false; }
     }
 
-    public class Animation : Behaviour, IEnumerable
-    {
-        public IEnumerator GetEnumerator() { return new object[0].GetEnumerator(); }
-    }
+    public class Animation : Behaviour { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop, mute;
         public bool isPlaying { get; private set; }
         public AudioClip lastPlayed { get; private set; }
         public void Play() { isPlaying = clip != null; lastPlayed = clip; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastPlayed = clip; }
     }
 
     public class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float[] layerCullDistances = new float[32];
         public static Camera main
@@ -68,21 +54,17 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f;
-        public float range = 10f;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public int sortingOrder;
-        public Material material;
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class TextMesh : Component
