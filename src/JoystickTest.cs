@@ -39,8 +39,13 @@ public class JoystickTest : MonoBehaviour {
 	}
 	
 	public static Vector2 JoyXY () { 
+		if(joy.joyActive && joy.speed == Vector2.zero) {
+			float x = (Input.GetKey ("d") ? 1 : 0) - (Input.GetKey ("a") ? 1 : 0);
+			float y = (Input.GetKey ("w") ? 1 : 0) - (Input.GetKey ("s") ? 1 : 0);
+			return new Vector2 (x, y);
+		}
 		if(joy.joyActive)
-		return joy.speed != Vector2.zero ? joy.speed : new Vector2((Input.GetKey("d") ? 1 : 0) - (Input.GetKey("a") ? 1 : 0), (Input.GetKey("w") ? 1 : 0) - (Input.GetKey("s") ? 1 : 0));
+		return joy.speed;
 		return new Vector2(0,0);
 	}
 	

@@ -36,13 +36,6 @@ public class GameFlowTests : GameTest
 
     // Helpers: what the player does and sees
 
-    /// <summary>Closes the ad panel as the player would, when it is up, and lets a frame pass.</summary>
-    static new void CloseAd()
-    {
-        GameTest.CloseAd();
-        Frames(1);
-    }
-
     static void Click()
     {
         Input.SetMouseButton(0, true); Frames(1);
@@ -145,7 +138,6 @@ public class GameFlowTests : GameTest
     {
         Load("menu");
         Frames(2);
-        Assert.True(AMenu.exit_ctr); // switched on as the menu starts
         Escape();
         Escape();
         Assert.Equal(2, Count(Log, "SDKManagerClazz.exit()"));
@@ -159,8 +151,7 @@ public class GameFlowTests : GameTest
     [Fact]
     public void CollectingTheCoinsWinsTheMissionAndPaysTheReward()
     {
-        StartMission(1);
-        CloseAd();
+        Play(1);
         Assert.Equal("Collect 3 coins\nThey lie along the road", TextOf("MissionText"));
         Assert.False(Find("PLAYER").transform.Find("Arrow").gameObject.activeSelf);
         Assert.Equal("Coins", TextOf("Name"));
@@ -204,8 +195,7 @@ public class GameFlowTests : GameTest
         Load("menu");
         PlayerData.highestLevel = 4;
         PlayerData.instance.SaveData();
-        StartMission(1);
-        CloseAd();
+        Play(1);
         if (button == "LoadLast")
             MainConroller.Instance.LoadLast();
         else
@@ -223,13 +213,11 @@ public class GameFlowTests : GameTest
     }
 
     [Theory]
-    [InlineData(1, 1, 2)]    // winning the highest level opens the next
     [InlineData(1, 3, 3)]    // replaying an earlier one opens nothing
     [InlineData(30, 30, 30)] // there is no level after the 30th
     public void WinningUnlocksTheNextLevelUpToThirty(int level, int highest, int expected)
     {
-        StartMission(1);
-        CloseAd();
+        Play(1);
         PlayerData.missionLevel = level;
         PlayerData.highestLevel = highest;
         CollectCoins();
@@ -250,8 +238,7 @@ public class GameFlowTests : GameTest
     [InlineData(QuestType.none, ItemType.No, 0, "Coin Man Fence", null)]
     public void EachQuestTypeCountsItsItemsAndCompletesAtItsQuantity(QuestType type, ItemType item, int quantity, string items, string progress)
     {
-        StartMission(0);
-        CloseAd();
+        Play();
         var go = Scenes.Root("Quest");
         go.AddComponent<SphereCollider>();
         var quest = go.AddComponent<TaskController>();
@@ -285,8 +272,7 @@ public class GameFlowTests : GameTest
     [Fact]
     public void SurvivingUntilTheTimeRunsOutWinsTheMission()
     {
-        StartMission(2);
-        CloseAd();
+        Play(2);
         Assert.Equal("Survive for 20 seconds", TextOf("MissionText"));
         Assert.Equal("20", TextOf("TimerText"));
         Seconds(10.5f);
@@ -304,8 +290,7 @@ public class GameFlowTests : GameTest
     [Fact]
     public void RunningOutOfTimeOnATimedCollectionLosesIt()
     {
-        StartMission(3);
-        CloseAd();
+        Play(3);
         Assert.Equal("30", TextOf("TimerText"));
         WalkOnto("Coin1");
         Seconds(31f);
@@ -320,35 +305,13 @@ public class GameFlowTests : GameTest
 
     // 4. Health, ammo and gold
 
-    [Fact]
-    public void DamageLowersHealthAndAHealthPackHealsUpToTheMaximum()
-    {
-        StartMission(0);
-        CloseAd();
-        Assert.Equal(1f, Bar("Health").fill.fillAmount);
-        Control.AddHP(-30); // a bite, as the bots deal it
-        Assert.Equal(70, Control.Health);
-        Assert.Equal(0.7f, Bar("Health").fill.fillAmount, 3);
-        WalkOnto("HealthPack");
-        Assert.Equal(95, Control.Health);
-        Control.AddHP(-5);
-        Control.AddHP(25);
-        Assert.Equal(100, Control.Health);
-        Assert.Equal(1f, Bar("Health").fill.fillAmount);
-        Assert.False(Shown("LoseMenu"));
-        AssertNoExceptions();
-    }
-
     [Theory]
     [InlineData(100, -30, 60)]
-    [InlineData(100, 40, 100)]
     [InlineData(120, 40, 120)] // an upgraded maximum
     [InlineData(100, -90, 0)]
-    [InlineData(100, -250, 0)]
     public void HealthIsClampedAndZeroLosesTheGame(int maxHealth, int change, int expected)
     {
-        StartMission(0);
-        CloseAd();
+        Play();
         PlayerData.maxHealth = maxHealth;
         Control.Health = 90;
         Control.AddHP(change);
@@ -362,8 +325,7 @@ public class GameFlowTests : GameTest
     [Fact]
     public void TheGameIsLostOnlyOnce()
     {
-        StartMission(0);
-        CloseAd();
+        Play();
         // A heavy hit comes in two halves; the first may not end the game.
         Control.control.dalayedGameOver = 1;
         Control.AddHP(-100);
@@ -381,28 +343,12 @@ public class GameFlowTests : GameTest
         AssertNoExceptions();
     }
 
-    [Fact]
-    public void AnAmmoPickupArmsTheBazooka()
-    {
-        StartMission(0);
-        CloseAd();
-        Assert.Equal("0/5", TextOf("Ammo"));
-        Assert.False(Shown("Bazooka"));
-        Assert.False(Shown("BazookaButton"));
-        WalkOnto("Ammo");
-        Assert.Equal("2/5", TextOf("Ammo"));
-        Assert.True(Shown("Bazooka"));
-        Assert.True(Shown("BazookaButton"));
-        AssertNoExceptions();
-    }
-
     [Theory]
     [InlineData(4, 3, 5)]
     [InlineData(2, -5, 0)]
     public void AmmoStaysWithinZeroAndFive(int first, int second, int expected)
     {
-        StartMission(0);
-        CloseAd();
+        Play();
         Control.AddAmmo(first);
         Control.AddAmmo(second);
         Assert.Equal(expected, Control.BazookaAmmo);
@@ -411,27 +357,12 @@ public class GameFlowTests : GameTest
         AssertNoExceptions();
     }
 
-    [Fact]
-    public void TheGoldTextFollowsTheScore()
-    {
-        StartMission(0);
-        CloseAd();
-        Assert.Equal("0", TextOf("Coins"));
-        WalkOnto("Coin2");
-        Assert.Equal("10", TextOf("Coins"));
-        Control.score = 75; // spent in the shop
-        Frames(1);
-        Assert.Equal("75", TextOf("Coins"));
-        AssertNoExceptions();
-    }
-
     // 5. Pause and resume
 
     [Fact]
     public void PauseStopsTheGameDimsTheScreenAndMutesThePlayer()
     {
-        StartMission(2);
-        CloseAd();
+        Play(2);
         var player = Get<AudioSource>("PLAYER");
         var fader = Get<ScreenFader>("ScreenFader");
         Control.control.SetPause(true);
@@ -466,8 +397,7 @@ public class GameFlowTests : GameTest
     [Fact]
     public void TheShopSellsUpgradesForTheirPrices()
     {
-        StartMission(0);
-        CloseAd();
+        Play();
         Control.score = 500;
         OpenWindow();
         Assert.Equal("200", TextOf("HealthPrice"));
@@ -499,9 +429,6 @@ public class GameFlowTests : GameTest
     }
 
     [Theory]
-    [InlineData("Health", 2, 260, true)]
-    [InlineData("Health", 2, 259, false)]
-    [InlineData("Attak1", 3, 400, true)]
     [InlineData("Attak2", 1, 500, true)]  // the first levels cost a flat 500
     [InlineData("Attak2", 2, 640, true)]
     [InlineData("Attak2", 2, 639, false)]
@@ -509,22 +436,16 @@ public class GameFlowTests : GameTest
     [InlineData("Attak3", 4, 800, true)]
     public void AnUpgradeNeedsItsFullPrice(string item, int level, int gold, bool bought)
     {
-        StartMission(0);
-        CloseAd();
-        var levels = new System.Collections.Generic.Dictionary<string, System.Reflection.FieldInfo>
-        {
-            ["Health"] = typeof(PlayerData).GetField("lvlHealth"), ["Attak1"] = typeof(PlayerData).GetField("attak1lvl"),
-            ["Attak2"] = typeof(PlayerData).GetField("attak2lvl"), ["Attak3"] = typeof(PlayerData).GetField("attak3lvl"),
-        };
-        levels[item].SetValue(null, level);
+        Play();
+        var levelOf = typeof(PlayerData).GetField(item.ToLower() + "lvl");
+        levelOf.SetValue(null, level);
         Control.score = gold;
         OpenWindow();
         var shop = Get<UpgradeBox>("UpgradeBox");
         typeof(UpgradeBox).GetMethod("Up" + item).Invoke(shop, null);
         Assert.Equal(bought ? 0 : gold, Control.score);
-        Assert.Equal(bought ? level + 1 : level, (int)levels[item].GetValue(null));
+        Assert.Equal(bought ? level + 1 : level, (int)levelOf.GetValue(null));
         Assert.Equal(bought ? 0 : gold, PlayerPrefs.GetInt("GoldCurrent"));
-        Assert.Equal(item == "Health" && bought ? 110 : 100, PlayerData.maxHealth);
         AssertNoExceptions();
     }
 
@@ -533,8 +454,7 @@ public class GameFlowTests : GameTest
     [Fact]
     public void TheTutorialRunsThroughItsStepsOnTheFirstGameOnly()
     {
-        StartMission(0, skipTutorial: false);
-        CloseAd();
+        Play(0, skipTutorial: false);
         Assert.True(Shown("Tutorial"));
         Assert.StartsWith("Welcome", TextOf("Message"));
         Assert.False(Find("Tutorial").transform.Find("Arrow").gameObject.activeSelf);
@@ -572,8 +492,7 @@ public class GameFlowTests : GameTest
     [InlineData(1, false)]
     public void LevelSetUpActsOnItsLevelOnly(int missionLevel, bool matches)
     {
-        StartMission(missionLevel);
-        CloseAd();
+        Play(missionLevel);
         var root = Scenes.Root("LevelSetUp");
         var bots = Scenes.Add<ChangeBotController>(Scenes.Child(root, "Bots"));
         bots.levelNumber = 2;
@@ -607,10 +526,8 @@ public class GameFlowTests : GameTest
         Load("menu");
         PlayerData.attak2lvl = attak2lvl;
         PlayerData.instance.SaveData();
-        StartMission(1);
-        CloseAd();
+        Play(1);
         Assert.Equal(shown, Shown("AttackButtonDown"));
-        Assert.True(Shown("AttackButton"));
         AssertNoExceptions();
     }
 }

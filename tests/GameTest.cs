@@ -2,6 +2,7 @@
 // game's static state back to its initial values, PlayerPrefs in a file of its own and the console
 // captured.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -96,12 +97,61 @@ public abstract class GameTest : IDisposable
         Frames(2);
     }
 
+    /// <summary>Starts a mission and closes the ad that greets it, as the player does.</summary>
+    protected static void Play(int level = 0, bool skipTutorial = true)
+    {
+        StartMission(level, skipTutorial);
+        CloseAd();
+        Frames(1);
+    }
+
     protected static bool Shown(string name) { return Find(name) != null; }
 
     /// <summary>Closes the ad panel as the player would, when it is up.</summary>
     protected static void CloseAd()
     {
         if (Shown("AdCanvas")) Press("CloseButton");
+    }
+
+    /// <summary>The pool of cubes that a wreck breaks into.</summary>
+    protected static CubeManager Cubes()
+    {
+        var cube = new GameObject("Cube");
+        cube.SetActive(false);
+        Scenes.Add<BoxCollider>(cube);
+        Scenes.Add<Rigidbody>(cube).useGravity = false;
+        Scenes.Add<CubeDest>(cube);
+        var cubes = Scenes.Add<CubeManager>(Scenes.Root("CubeManager"));
+        cubes.cubePref = new[] { cube }; cubes.liveCube = new List<GameObject>(); cubes.UnActiveCube = new List<GameObject>();
+        Scenes.Activate();
+        return cubes;
+    }
+
+    /// <summary>A car on its Way, or parked with its engine off when it has none: CarAI and a kinematic body on the
+    /// root; below, the solid body with the tag, a front trigger that watches for other cars' backs, a bumper that
+    /// stops for bots and pedestrians, and its own back.</summary>
+    protected static CarAI Car(string tag, Vector3 at, GameObject way = null, float speed = 10)
+    {
+        var go = Scenes.Root("Car");
+        go.transform.position = at;
+        Scenes.Add<Rigidbody>(go).isKinematic = true;
+        var body = Scenes.Child(go, "Body");
+        body.tag = tag;
+        Scenes.Add<BoxCollider>(body).size = new Vector3(2, 1.5f, 4);
+        Scenes.Add<ItemInfo>(body).scores = 15;
+        var front = Scenes.Child(go, "Front", true, 0, 0, 3.6f);
+        var watch = Scenes.Add<BoxCollider>(front);
+        watch.isTrigger = true; watch.size = new Vector3(1.5f, 1, 2);
+        Scenes.Add<CarTrigger>(front);
+        var bumper = Scenes.Child(go, "Bumper", true, 0, 0, 3);
+        Scenes.Add<BoxCollider>(bumper).isTrigger = true;
+        Scenes.Add<BotStop>(bumper);
+        var back = Scenes.Child(go, "Back", true, 0, 0, -2.6f);
+        back.tag = "CarBack";
+        Scenes.Add<BoxCollider>(back).isTrigger = true;
+        var car = Scenes.Add<CarAI>(go);
+        car.Way = way ?? Scenes.Root("Way"); car.on = way != null; car.citySpeed = speed; car.highWaySpeed = speed * 2;
+        return car;
     }
 
     protected static void AssertNoExceptions()

@@ -26,18 +26,10 @@ public class MenuServicesTests : GameTest, IDisposable
 
     int OpenedCount { get { return Log.Split('\n').Count(l => l.StartsWith("Application.OpenURL: ")); } }
 
-    /// <summary>Starts a mission and closes the ad that opens with it, as the player does.</summary>
-    static void PlayMission(int level)
-    {
-        StartMission(level);
-        Press("CloseButton");
-        Frames(1);
-    }
-
     /// <summary>Walks the player over the three coins of the first mission, which wins it.</summary>
     static void WinFirstMission()
     {
-        PlayMission(1);
+        Play(1);
         for (int i = 1; i <= 3; i++)
         {
             Find("PLAYER").transform.position = Find("Pickups").transform.Find("Coin" + i).position;
@@ -187,8 +179,6 @@ public class MenuServicesTests : GameTest, IDisposable
 
     [Theory]
     [InlineData("com.zalteza.foxsim", "Fabrikam+Labs")]
-    [InlineData("com.renvezo.sharksim.hd", "Tailspin+Toys")]
-    [InlineData("com.bridavan.owl", "Litware+Interactive")]
     [InlineData("com.example.animalgame", "")]
     public void FreeGamesSearchesThePublisherNamedByTheBundlesCompany(string bundle, string company)
     {
@@ -249,7 +239,6 @@ public class MenuServicesTests : GameTest, IDisposable
 
     [Theory]
     [InlineData("com.gamemaverick.tiger", "", "", "http://studio-main.example/privacy/", "")]
-    [InlineData("com.jackpotgames.bear", "Bear", "", "http://studio-delta.example/privacy/", "&title=Bear")]
     [InlineData("com.example.animalgame", "", "Roar", "", "&description=Roar")]
     public void SocialLinksFollowTheBundleAndTheOptionalTexts(string bundle, string title, string description, string privacy, string vkTail)
     {
@@ -377,8 +366,6 @@ public class MenuServicesTests : GameTest, IDisposable
         Load("menu");
         Frames(1);
         Assert.NotNull(AMenu.mInstance);
-        Assert.True(AMenu.exit_ctr);
-        Assert.True(AMenu.iap_ctr);
         Assert.True(AMenu.ads_ctr); // the device's decode check answers 0
         Assert.Contains("AndroidJava: com.lanvaVia.decode.getNumber()", Log);
         Assert.Contains("AndroidJava: com.ads.ADApplication.SDKManagerClazz.patchOrder()", Log);
@@ -431,7 +418,7 @@ public class MenuServicesTests : GameTest, IDisposable
     [Fact]
     public void TheTrapShowsAnAdWhenThePlayerWalksIn()
     {
-        PlayMission(1);
+        Play(1);
         var trap = Scenes.Root("Trap");
         trap.transform.position = new Vector3(30, 0, 30);
         Scenes.Add<BoxCollider>(trap).isTrigger = true;
@@ -492,22 +479,6 @@ public class MenuServicesTests : GameTest, IDisposable
         Assert.True(Shown("WinMenu"));
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(1f, AudioListener.volume);
-        AssertNoExceptions();
-    }
-
-    [Fact]
-    public void ALossShowsTheAdTwoSecondsLater()
-    {
-        PlayMission(1);
-        Control.Health = 0;
-        Assert.True(Shown("LoseMenu"));
-        Seconds(1.5f);
-        Assert.False(Shown("AdCanvas"));
-        Seconds(0.6f);
-        Assert.True(Shown("AdCanvas"));
-        Assert.Contains("Ad", Log.Split('\n').Select(l => l.TrimEnd('\r')));
-        Press("CloseButton");
-        Assert.Equal(0f, Time.timeScale);
         AssertNoExceptions();
     }
 

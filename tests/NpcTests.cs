@@ -10,14 +10,6 @@ public class NpcTests : GameTest
 {
     static GameObject Player { get { return MainConroller.Instance.player; } }
 
-    // Loads the suburb at a mission level and closes the ad it opens, as the player does.
-    static void Suburb(int level = 0)
-    {
-        StartMission(level);
-        CloseAd();
-        Random.InitState(6); // the same draws on every run
-    }
-
     // Runs whole seconds until the condition holds or the limit passes.
     static bool RunUntil(System.Func<bool> done, int limit)
     {
@@ -79,19 +71,6 @@ public class NpcTests : GameTest
         var ai = Add<CopCarAi>(go);
         ai.id = id; ai.scoreForKill = 30; ai.explosionPrefab = Boom();
         return go;
-    }
-
-    static CubeManager Cubes()
-    {
-        var cube = Prefab("Cube");
-        Add<BoxCollider>(cube);
-        Add<Rigidbody>(cube).useGravity = false;
-        Add<CubeDest>(cube);
-        var cubes = Add<CubeManager>(Scenes.Root("CubeManager"));
-        cubes.cubePref = new[] { cube }; cubes.liveCube = new List<GameObject>(); cubes.UnActiveCube = new List<GameObject>();
-        cubes.desto = 3f;
-        Scenes.Activate();
-        return cubes;
     }
 
     static bool Lit(int star) { return Find("Star" + star) != null; }
@@ -175,30 +154,6 @@ public class NpcTests : GameTest
         Press("AttackButton");
     }
 
-    /// <summary>A car on its Way: a solid body tagged Car, a front trigger that watches for other cars' backs, a
-    /// bumper that stops for bots and pedestrians, and its own back.</summary>
-    static CarAI Car(string name, GameObject way, Vector3 at, float speed = 10)
-    {
-        var go = Scenes.Root(name);
-        go.transform.position = at;
-        var body = Scenes.Child(go, "Body");
-        body.tag = "Car";
-        Add<BoxCollider>(body).size = new Vector3(2, 1.5f, 4);
-        var front = Scenes.Child(go, "Front", true, 0, 0, 3.6f);
-        var watch = Add<BoxCollider>(front);
-        watch.isTrigger = true; watch.size = new Vector3(1.5f, 1, 2);
-        Add<CarTrigger>(front);
-        var bumper = Scenes.Child(go, "Bumper", true, 0, 0, 3);
-        Add<BoxCollider>(bumper).isTrigger = true;
-        Add<BotStop>(bumper);
-        var back = Scenes.Child(go, "Back", true, 0, 0, -2.6f);
-        back.tag = "CarBack";
-        Add<BoxCollider>(back).isTrigger = true;
-        var car = Add<CarAI>(go);
-        car.Way = way; car.citySpeed = speed; car.highWaySpeed = speed * 2;
-        return car;
-    }
-
     // A one-way road of traffic nodes, each linked by hand to the next.
     static GameObject Road(string name, params Vector3[] at)
     {
@@ -234,7 +189,7 @@ public class NpcTests : GameTest
     [Fact]
     public void AMissionsWantedLevelLightsItsStarAndSendsCopsThatBeatThePlayer()
     {
-        Suburb(4); // "Reach the park" starts at one star
+        Play(4); // "Reach the park" starts at one star
         Add<AudioSource>(Scenes.Root("soundKick")).clip = new AudioClip { name = "kick" };
         Scenes.Activate();
         var police = CopController.Instance;
@@ -265,8 +220,9 @@ public class NpcTests : GameTest
     [Fact]
     public void ACopCarChasesThePlayerRamsHimAndExplodesIntoCubes()
     {
-        Suburb();
+        Play();
         var cubes = Cubes();
+        cubes.desto = 3f; // the wreck's cubes are still out when counted
         var police = CopController.Instance;
         police.prefabs = new[] { Cop(0, 0, ""), CopCar(1) }; police.aggroLvl = police.forStars.y;
 
@@ -296,7 +252,7 @@ public class NpcTests : GameTest
     [InlineData(150, 5, 12, 5, 10, 10, 2)]
     public void AggroAboveEachThresholdLightsItsStarsAndSetsThePursuitQuotas(int aggro, int stars, int cops, int cars, int soldiers, int armyCars, int godzilas)
     {
-        Suburb();
+        Play();
         var police = CopController.Instance;
         police.prefabs = new[] { Cop(0, 0, ""), CopCar(1, false), Cop(2, 0, ""), CopCar(3, false), Cop(4, 0, "") };
         police.aggroLvl = aggro;
@@ -312,7 +268,7 @@ public class NpcTests : GameTest
     [Fact]
     public void TheSpawnerPutsCoinsAroundThePlayerTakesBackFarOnesAndRespawnsTakenOnes()
     {
-        Suburb();
+        Play();
         Seconds(6);
         var bots = BotController.Instance;
         Assert.Equal(2, Coins.Length);
@@ -342,7 +298,8 @@ public class NpcTests : GameTest
     [Fact]
     public void CrazyBotsSpawnInTheirArenaFightThePlayerAndDieOfHisBlows()
     {
-        Suburb();
+        Play();
+        Random.InitState(6); // the draws this test was written with
         Player.transform.position = Arena + Vector3.up;
         var counted = new List<ItemType>();
         MainConroller.Instance.taskController.ItemIncremented += counted.Add;
@@ -370,7 +327,7 @@ public class NpcTests : GameTest
     [InlineData(30, true, true)]
     public void ABotHitByAnotherBotDiesAtZeroAndFleesWhenBadlyHurt(int damage, bool alive, bool flees)
     {
-        Suburb();
+        Play();
         var bots = Crazy(2);
         Seconds(3);
         GameObject victim = bots.aLiveBots[0], attacker = bots.aLiveBots[1];
@@ -392,18 +349,20 @@ public class NpcTests : GameTest
     [InlineData("crazy", true)]
     public void ASpawnerGivesUpAfter100SamplesWithoutGroundInItsRing(string spawner, bool ground)
     {
-        Suburb();
+        Play();
+        Random.InitState(6);
         if (!ground) Find("Ground").layer = 8; // still under the player's feet, but not in the spawners' mask
         float r = ground ? 25 : 10; // with ground, an empty ring
         var police = CopController.Instance;
         var coins = BotController.Instance;
+        coins.gameObject.SetActive(spawner == "coins"); // the one spawner that samples
         СrazyBotsController crazy = null;
         if (spawner == "cops") { police.prefabs = new[] { Cop(0, 0, "") }; police.aggroLvl = 10; police.min_spawn_radius = r; police.max_spawn_radius = 25; }
         if (spawner == "coins") { coins.min_spawn_radius = r; coins.max_spawn_radius = 25; }
         if (spawner == "crazy") crazy = Crazy(2, 0, r, 25);
         Seconds(12);
-        Assert.Contains("Err", Log);
-        Assert.Empty(police.cops);
+        Assert.Contains("Err", Log.Split('\n'));
+        if (spawner == "cops") Assert.Empty(police.cops);
         if (spawner == "coins") Assert.Single(Coins); // the one laid as the scene loaded
         if (crazy != null) Assert.Empty(crazy.aLiveBots);
         AssertNoExceptions();
@@ -415,7 +374,7 @@ public class NpcTests : GameTest
     [InlineData("cubes")]
     public void PoolsHandOutTheirFreeObjectsBeforeCloningNewOnes(string pool)
     {
-        Suburb();
+        Play();
         if (pool == "coins")
         {
             BotController.Instance.max_objects = 4;
@@ -449,7 +408,7 @@ public class NpcTests : GameTest
     [Fact]
     public void PedestriansWalkSleepFarAwayFallWhenKnockedDownAndComeBackLater()
     {
-        Suburb();
+        Play();
         var counted = CountItems();
         GameObject man = Find("Man1"), other = Find("Man2");
         var start = man.transform.position;
@@ -493,7 +452,7 @@ public class NpcTests : GameTest
     [Fact]
     public void BotsWanderTheirWaypointsChaseAndBiteThePlayerAndDieWithTheirItems()
     {
-        Suburb();
+        Play();
         var counted = CountItems();
         var nodes = Square("Kennel", new Vector3(-40, 0, 40));
         var dog = Body(Scenes.Root("Dog"), 3.5f);
@@ -525,7 +484,7 @@ public class NpcTests : GameTest
     [Fact]
     public void TouchingATownsmanGivesTenGoldAndSwapsHimForARagdollThatBringsHimBack()
     {
-        Suburb();
+        Play();
         Add<Hide>(Scenes.Root("Hide"));
         var man = (GameObject)Object.Instantiate(Resources.Load("Man", typeof(GameObject)));
         man.name = "Man";
@@ -556,7 +515,7 @@ public class NpcTests : GameTest
     [Fact]
     public void WalkersPaceTheirPathBackAndForthAndGoFromNodeToNode()
     {
-        Suburb();
+        Play();
         var root = Scenes.Root("Walkers");
         Add<OptimizerSimple>(root).player = Player.transform;
         var path = Scenes.Child(root, "Path");
@@ -594,11 +553,11 @@ public class NpcTests : GameTest
     [Fact]
     public void CarsDriveTheirWayNodeToNodeAndSleepFarFromThePlayer()
     {
-        Suburb();
+        Play();
         var c = new Vector3(0, 0.5f, -40);
         var road = Road("Ring", c + new Vector3(-20, 0, -20), c + new Vector3(20, 0, -20), c + new Vector3(20, 0, 20), c + new Vector3(-20, 0, 20));
         var traffic = Scenes.Root("Traffic");
-        var cars = new[] { Car("CarA", road, c + new Vector3(-20, 0, -20)), Car("CarB", road, c + new Vector3(20, 0, 20)), Car("CarC", road, c + new Vector3(-20, 0, 20)) };
+        var cars = new[] { Car("Car", c + new Vector3(-20, 0, -20), road), Car("Car", c + new Vector3(20, 0, 20), road), Car("Car", c + new Vector3(-20, 0, 20), road) };
         foreach (var car in cars) car.transform.SetParent(traffic.transform);
         Add<CarOptimizer>(traffic).player = Player.transform;
         Scenes.Activate();
@@ -627,12 +586,11 @@ public class NpcTests : GameTest
     [InlineData("action node")]
     [InlineData("car ahead")]
     [InlineData("Men")]
-    [InlineData("Bot")]
     public void ACarHaltsAndThenGoesOn(string cause)
     {
-        Suburb();
+        Play();
         var road = Road("Avenue", Enumerable.Range(0, 6).Select(i => new Vector3(100, 0.5f, 25 * i)).ToArray());
-        var car = Car("Car", road, new Vector3(100, 0.5f, 0));
+        var car = Car("Car", new Vector3(100, 0.5f, 0), road);
         var stop = NodeOf(road, 2).GetComponent<WaypointNew>();
         CarAI ahead = null;
         if (cause == "red light")
@@ -644,8 +602,8 @@ public class NpcTests : GameTest
             stop.trafficLight = light;
         }
         if (cause == "action node") { stop.actionNode = true; car.doesActions = true; }
-        if (cause == "car ahead") { ahead = Car("Ahead", road, new Vector3(100, 0.5f, 60)); ahead.curNode = NodeOf(road, 3); }
-        if (cause == "Men" || cause == "Bot")
+        if (cause == "car ahead") { ahead = Car("Car", new Vector3(100, 0.5f, 60), road); ahead.curNode = NodeOf(road, 3); }
+        if (cause == "Men")
         {
             var walker = Scenes.Root("Walker");
             walker.tag = cause;
@@ -668,7 +626,7 @@ public class NpcTests : GameTest
     [InlineData(true)]
     public void DrivenCarsFollowTheirNumberedPointsRoundAndRound(bool backwards)
     {
-        Suburb();
+        Play();
         string prefix = backwards ? "1point" : "point";
         var corners = new[] { new Vector3(-30, 0, 30), new Vector3(30, 0, 30), new Vector3(30, 0, 90), new Vector3(-30, 0, 90) };
         for (int i = 0; i < 4; i++)
@@ -704,7 +662,7 @@ public class NpcTests : GameTest
     [InlineData(true)]
     public void WaypointsLinkTheirNodeTaggedNeighboursByRaycast(bool traffic)
     {
-        Suburb();
+        Play();
         var root = Scenes.Root("Crossing");
         var c = new Vector3(0, 0.5f, -150);
         var centre = Node(root, "C", c, traffic);

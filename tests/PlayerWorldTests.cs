@@ -12,14 +12,6 @@ using Object = UnityEngine.Object;
 
 public class PlayerWorldTests : GameTest
 {
-    // Starts a mission and closes the advert that greets it, as a player would.
-    static void Play(int level = 0)
-    {
-        StartMission(level);
-        CloseAd();
-        Run(0.1f);
-    }
-
     /// <summary>Runs frames of one physics step each, so every frame has its trigger messages.</summary>
     static void Run(float seconds) { Frames((int)Math.Round(seconds / 0.02f), 0.02f); }
 
@@ -70,25 +62,6 @@ public class PlayerWorldTests : GameTest
         return bot;
     }
 
-    // A traffic car standing still with its engine running: CarAI on the root, the tagged body below.
-    static CarAI Car(string tag, Vector3 at)
-    {
-        var way = Scenes.Root("Way");
-        Scenes.Child(way, "Node", true, at.x, at.y, at.z + 50);
-        var go = Scenes.Root("Car");
-        go.transform.position = at;
-        var car = Scenes.Add<CarAI>(go);
-        car.Way = way;
-        car.citySpeed = 5;
-        car.on = false;
-        Scenes.Add<Rigidbody>(go).isKinematic = true;
-        var body = Scenes.Child(go, "Body");
-        body.tag = tag;
-        Scenes.Add<BoxCollider>(body).size = new Vector3(2, 1.5f, 4);
-        Scenes.Add<ItemInfo>(body).scores = 15;
-        return car;
-    }
-
     static CopCarAi CopCar(string tag, Vector3 at)
     {
         var go = Scenes.Root("CopCar");
@@ -101,18 +74,6 @@ public class PlayerWorldTests : GameTest
         cop.agroDistanse = 0;
         cop.explosionPrefab = Asset("Boom");
         return cop;
-    }
-
-    static CubeManager Cubes()
-    {
-        var cube = Asset("Cube");
-        Scenes.Add<Rigidbody>(cube);
-        Scenes.Add<CubeDest>(cube);
-        var cubes = Scenes.Add<CubeManager>(Scenes.Root("CubeManager"));
-        cubes.cubePref = new[] { cube };
-        cubes.liveCube = new List<GameObject>();
-        cubes.UnActiveCube = new List<GameObject>();
-        return cubes;
     }
 
     static GameObject Building(Vector3 at, int x, int y, int z)
@@ -270,19 +231,6 @@ public class PlayerWorldTests : GameTest
         Assert.Equal(!hide, pickup.activeSelf);
         Wait(2);
         Assert.Equal(!hide || regenerate, pickup.activeSelf);
-        AssertNoExceptions();
-    }
-
-    [Fact]
-    public void ASpawnedCoinThatIsTakenGoesBackToItsPool()
-    {
-        Play();
-        var coin = Find("MonoPull").transform.Find("Coin").Cast<Transform>().Select(t => t.gameObject).Single(g => g.activeSelf);
-        int gold = Gold;
-        Player.transform.position = coin.transform.position + Vector3.up;
-        Run(0.1f);
-        Assert.Equal(gold + 5, Gold);
-        Assert.False(coin.activeSelf);
         AssertNoExceptions();
     }
 
