@@ -24,14 +24,13 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static float frameDelta, fixedStepTime;
+        internal static float frameDelta;
         internal static bool inFixedStep;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta * timeScale; } }
         public static float unscaledDeltaTime { get { return frameDelta; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return fixedStepTime; } }
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
@@ -89,7 +88,6 @@ namespace UnityEngine
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedStepTime += Time.fixedDeltaTime;
                 Time.inFixedStep = true;
                 Broadcast("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);

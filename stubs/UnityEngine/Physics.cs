@@ -13,7 +13,6 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        public Vector3 size { get { return extents * 2f; } }
         public bool Intersects(Bounds o)
         {
             return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
@@ -99,38 +98,31 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
-        internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return size; } }
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
         internal override bool IsSphere { get { return true; } }
-        internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
     }
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
-        internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f); } }
     }
 
     public class CharacterController : Collider
     {
         public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
         public bool isGrounded { get; private set; }
         internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f); } }
+        // Unity's default capsule: radius 0.5, height 2.
+        internal override Vector3 LocalSize { get { return new Vector3(1f, 2f, 1f); } }
 
         public CollisionFlags Move(Vector3 motion)
         {
@@ -156,14 +148,12 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct LayerMask
@@ -283,7 +273,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
         public bool useGravity = true;
         public bool isKinematic;
         public bool detectCollisions = true;
@@ -324,7 +313,6 @@ namespace UnityEngine
         public bool SetDestination(Vector3 target) { destination = target; hasPath = true; return true; }
         public void Stop() { isStopped = true; }
         public void Resume() { isStopped = false; }
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : 0f; } }
 
         internal static void StepAll(float dt)
         {
