@@ -56,6 +56,7 @@ public class CrossPromoBanner : MonoBehaviour
         if (!string.Equals(wBanners.text, string.Empty))
         {
             Init(wBanners.text);
+            if (tempBase.Count == 0) yield break;
             int index = UnityEngine.Random.Range(0, tempBase.Count);
             WWW wBannerImg = new WWW(tempBase[index].img);
             yield return wBannerImg;
@@ -115,7 +116,11 @@ public class CrossPromoBanner : MonoBehaviour
         public string GetUrl()
         {
             string url = string.Empty;
+#if !UNITY_EDITOR && UNITY_IOS
+            url = string.Format("itms-apps://itunes.apple.com/app/id{0}", iosId);
+#else
             url = string.Format("market://details?id={0}", bundle);
+#endif
             return url;
         }
     }

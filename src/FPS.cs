@@ -100,8 +100,9 @@ public class FPS : MonoBehaviour
 
 	void OnDisable()
 	{
-		sWatch.Reset();
-		sWatchScr.Reset();
+		// Restarted from zero, so the timings are taken again once the overlay is enabled.
+		sWatch.Restart();
+		sWatchScr.Restart();
 	}
 
 	void OnGUI()

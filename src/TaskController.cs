@@ -78,12 +78,14 @@ public class TaskController : MonoBehaviour
 				break;
 			}
 		}
+		// Where a counter rises by one per item, completion fires when it reaches the quantity, so
+		// items counted past it (one kill reported twice, a strike that breaks two) do not fire it again.
 		if (currentTask.questType == QuestType.Destroy)
 		{
 			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
 			{
 				progressText.text = infrostructur.ToString();
-				if (infrostructur >= currentTask.quantityActionRequired && MissionCompleted != null)
+				if (infrostructur == currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
@@ -96,7 +98,7 @@ public class TaskController : MonoBehaviour
 				progressText.text = (infrostructur * 5).ToString();
 				// Progress shows five per destroyed item, so quantityActionRequired is in those
 				// units; for example 50 needs 10 items.
-				if (infrostructur >= currentTask.quantityActionRequired / 5 && MissionCompleted != null)
+				if (infrostructur == currentTask.quantityActionRequired / 5 && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
@@ -107,7 +109,7 @@ public class TaskController : MonoBehaviour
 			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
 			{
 				progressText.text = animals.ToString();
-				if (animals >= currentTask.quantityActionRequired && MissionCompleted != null)
+				if (animals == currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
@@ -122,7 +124,7 @@ public class TaskController : MonoBehaviour
 			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
 			{
 				progressText.text = progress.ToString();
-				if (progress >= currentTask.quantityActionRequired && MissionCompleted != null)
+				if (progress == currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
@@ -159,7 +161,7 @@ public class TaskController : MonoBehaviour
 			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
 			{
 				progressText.text = killmanes.ToString();
-				if (killmanes >= currentTask.quantityActionRequired && MissionCompleted != null)
+				if (killmanes == currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}

@@ -37,7 +37,7 @@ public class TextManager : MonoBehaviour
 			yield return null;
 			text.gameObject.SetActive(true);
 			fadeDuration -= Time.deltaTime;
-			textColor.a = fadeDuration - curDuration / fadeDuration;
+			textColor.a = fadeDuration / curDuration;
 			text.color = textColor;
 		}
 		text.gameObject.SetActive(false);

@@ -62,11 +62,14 @@ public class Timer : MonoBehaviour
 	public void StartTimer(float seconds, bool winOnTimeOver)
 	{
 		timerText.gameObject.SetActive(true);
-		// Each call adds another handler, so starting the timer twice makes time-out fire twice.
+		// The handler and a running countdown are dropped first, so starting the timer again
+		// counts down once and times out once.
+		TimeRunOut -= OnTimeRunOut;
 		TimeRunOut += OnTimeRunOut;
 		this.winOnTimeOver = winOnTimeOver;
 		residualTime = seconds;
 		timerText.text = residualTime.ToString();
+		StopAllCoroutines();
 		StartCoroutine(CountDown());
 	}
 
@@ -74,6 +77,7 @@ public class Timer : MonoBehaviour
 	{
 		residualTime = seconds;
 		timerText.text = residualTime.ToString();
+		StopAllCoroutines();
 		StartCoroutine(CountDown());
 	}
 

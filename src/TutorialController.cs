@@ -105,6 +105,11 @@ public class TutorialController : MonoBehaviour
     int previous_sibling_index;
 
     /// <summary>
+    /// Whether clicker was enabled when the mouse went down.
+    /// </summary>
+    bool clicker_pressed;
+
+    /// <summary>
     /// This reads the inspector arrays by fixed index, so arrow_values and popup_positions must be
     /// large enough or this throws.
     /// </summary>
@@ -178,8 +183,13 @@ public class TutorialController : MonoBehaviour
     void Update()
     {
         // While a highlighted button owns the step, clicker is disabled, so a release elsewhere
-        // does not advance.
-        if(Input.GetMouseButtonUp(0) && clicker.enabled)
+        // does not advance; nor does the release that clicks that button, which the button's own
+        // listener has already handled and which re-enabled clicker.
+        if(Input.GetMouseButtonDown(0))
+        {
+            clicker_pressed = clicker.enabled;
+        }
+        if(Input.GetMouseButtonUp(0) && clicker.enabled && clicker_pressed)
         {
             OnClick();
         }

@@ -42,6 +42,13 @@ public class GameFlowTests : GameTest
         Input.SetMouseButton(0, false); Frames(1);
     }
 
+    /// <summary>A click on a UI button: the event system clicks it on the release, before the scripts' Update.</summary>
+    static void Click(string button)
+    {
+        Input.SetMouseButton(0, true); Frames(1);
+        Input.SetMouseButton(0, false); Press(button); Frames(1);
+    }
+
     static void Escape()
     {
         Input.SetKey(KeyCode.Escape, true); Frames(1);
@@ -223,16 +230,7 @@ public class GameFlowTests : GameTest
         AssertNoExceptions();
     }
 
-    [Theory]
-    [InlineData(QuestType.kill, ItemType.Coin, 3, "Coin Man Coin Dog Coin", "3")]
-    [InlineData(QuestType.killMans, ItemType.No, 2, "Man Dog Woman", "2")]
-    [InlineData(QuestType.killAnimals, ItemType.No, 2, "Dog Man Horse", "2")]
-    [InlineData(QuestType.Destroy, ItemType.No, 3, "Fence Lamp Coin Klumba", "3")]
-    [InlineData(QuestType.coinsForDestroy, ItemType.No, 10, "Bin Man Hudrant", "10")]
-    [InlineData(QuestType.eatAndkill, ItemType.Man, 4, "Man Mushroom Man Mushroom Mushroom Man", "4")]
-    [InlineData(QuestType.kik, ItemType.Default, 2, "kik:Man kik:Old kik:Worker", "2")]
-    [InlineData(QuestType.none, ItemType.No, 0, "Coin Man Fence", null)]
-    public void EachQuestTypeCountsItsItemsAndCompletesAtItsQuantity(QuestType type, ItemType item, int quantity, string items, string progress)
+    static TaskController Quest(QuestType type, ItemType item, int quantity, System.Action completed)
     {
         Play();
         var go = Scenes.Root("Quest");
@@ -244,8 +242,23 @@ public class GameFlowTests : GameTest
         quest.arrow = Scenes.Child(go, "Arrow").transform;
         quest.tasks = new[] { new Task { description = "quest", questType = type, actionRequired = item, quantityActionRequired = quantity } };
         Scenes.Activate();
+        quest.MissionCompleted += completed;
+        return quest;
+    }
+
+    [Theory]
+    [InlineData(QuestType.kill, ItemType.Coin, 3, "Coin Man Coin Dog Coin", "3")]
+    [InlineData(QuestType.killMans, ItemType.No, 2, "Man Dog Woman", "2")]
+    [InlineData(QuestType.killAnimals, ItemType.No, 2, "Dog Man Horse", "2")]
+    [InlineData(QuestType.Destroy, ItemType.No, 3, "Fence Lamp Coin Klumba", "3")]
+    [InlineData(QuestType.coinsForDestroy, ItemType.No, 10, "Bin Man Hudrant", "10")]
+    [InlineData(QuestType.eatAndkill, ItemType.Man, 4, "Man Mushroom Man Mushroom Mushroom Man", "4")]
+    [InlineData(QuestType.kik, ItemType.Default, 2, "kik:Man kik:Old kik:Worker", "2")]
+    [InlineData(QuestType.none, ItemType.No, 0, "Coin Man Fence", null)]
+    public void EachQuestTypeCountsItsItemsAndCompletesAtItsQuantity(QuestType type, ItemType item, int quantity, string items, string progress)
+    {
         int completed = 0;
-        quest.MissionCompleted += () => completed++;
+        var quest = Quest(type, item, quantity, () => completed++);
 
         var list = items.Split(' ');
         for (int i = 0; i < list.Length; i++)
@@ -260,6 +273,21 @@ public class GameFlowTests : GameTest
         }
         Assert.Equal(progress == null ? 0 : 1, completed);
         Assert.Equal(progress ?? "", TextOf("Progress"));
+        AssertNoExceptions();
+    }
+
+    [Theory]
+    [InlineData(QuestType.killMans, ItemType.No, 3, "Woman Man Man Man")] // a kill is reported as its type, then as Man
+    [InlineData(QuestType.kill, ItemType.Man, 1, "Woman Man Man Man")]
+    [InlineData(QuestType.killAnimals, ItemType.No, 1, "Dog Cat")] // one strike, two hits
+    [InlineData(QuestType.Destroy, ItemType.No, 1, "Fence Lamp")]
+    [InlineData(QuestType.coinsForDestroy, ItemType.No, 5, "Bin Lamp")]
+    public void ItemsCountedPastTheQuantityCompleteTheMissionOnce(QuestType type, ItemType item, int quantity, string items)
+    {
+        int completed = 0;
+        var quest = Quest(type, item, quantity, () => completed++);
+        foreach (var name in items.Split(' ')) quest.IncrementItem(System.Enum.Parse<ItemType>(name));
+        Assert.Equal(1, completed);
         AssertNoExceptions();
     }
 
@@ -280,6 +308,21 @@ public class GameFlowTests : GameTest
         Assert.Equal("150", TextOf("Money"));
         Assert.Equal(150, PlayerPrefs.GetInt("GoldCurrent"));
         Assert.False(Shown("LoseMenu2"));
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void StartingTheTimerAgainCountsDownOnceAndTimesOutOnce()
+    {
+        Play(2);
+        Get<Timer>("Timer").StartTimer(3, false);
+        Seconds(2.5f);
+        Assert.Equal("1", TextOf("TimerText"));
+        Seconds(1f);
+        Assert.True(Shown("LoseMenu2"));
+        Seconds(2.5f);
+        CloseAd();
+        Assert.Equal(0f, Time.timeScale); // the lost game stays paused behind its menu
         AssertNoExceptions();
     }
 
@@ -476,7 +519,7 @@ public class GameFlowTests : GameTest
             {
                 Click(); // the click lands outside the highlighted button
                 Assert.Equal(before, TextOf("Message"));
-                Press(step == 11 ? "WhaleMenu" : "Attak1Gold");
+                Click(step == 11 ? "WhaleMenu" : "Attak1Gold");
             }
             else Click();
             Assert.NotEqual(before, TextOf("Message"));

@@ -63,11 +63,11 @@ namespace VelneTix.Utilites
             temp += "url=" + ANDROID_URL_CONSTANT_PART + bundle;
             if (!string.IsNullOrEmpty(title))
             {
-                temp += "&title=" + title;
+                temp += "&title=" + Uri.EscapeDataString(title);
             }
             if (!string.IsNullOrEmpty(description))
             {
-                temp += "&description=" + description;
+                temp += "&description=" + Uri.EscapeDataString(description);
             }
             return temp;
         }
