@@ -166,7 +166,7 @@ public class Murl : MonoBehaviour {
     {
         // True gives a free physics body with gravity. False gives a kinematic body moved only by
         // this script.
-        GetComponent<Rigidbody>().useGravity = !setRagdoll;
+        GetComponent<Rigidbody>().useGravity = setRagdoll;
         GetComponent<Rigidbody>().isKinematic = !setRagdoll;
     }
 }

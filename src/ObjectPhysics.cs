@@ -182,7 +182,7 @@ public class ObjectPhysics : MonoBehaviour {
 							if (PlayerData.attak1lvl > 10) {
 
 								SetGoatRagdoll (true);
-								GetComponent<Rigidbody> ().AddForce (((base.transform.position + npcGO.transform.position).normalized + Vector3.down / 4f) * 400f);
+								GetComponent<Rigidbody> ().AddForce (((base.transform.position - npcGO.transform.position).normalized + Vector3.down / 4f) * 400f);
 								StartCoroutine (ReturnControl ());
 							}
 							hittedItem = npcGO.GetComponent<ItemInfo> ();
@@ -200,7 +200,7 @@ public class ObjectPhysics : MonoBehaviour {
 							if (PlayerData.attak1lvl > 10) {
 								
 								SetGoatRagdoll (true);
-								GetComponent<Rigidbody> ().AddForce (((base.transform.position + npcGO.transform.position).normalized + Vector3.down / 4f) * 400f);
+								GetComponent<Rigidbody> ().AddForce (((base.transform.position - npcGO.transform.position).normalized + Vector3.down / 4f) * 400f);
 								StartCoroutine (ReturnControl ());
 							}
 						}
@@ -216,7 +216,7 @@ public class ObjectPhysics : MonoBehaviour {
 							if (PlayerData.attak1lvl > 10) {
 								
 								SetGoatRagdoll (true);
-								GetComponent<Rigidbody> ().AddForce (((base.transform.position + dest.transform.position).normalized + Vector3.down / 4f) * 400f);
+								GetComponent<Rigidbody> ().AddForce (((base.transform.position - dest.transform.position).normalized + Vector3.down / 4f) * 400f);
 								StartCoroutine (ReturnControl ());
 							}
 							AudioM.PlaySound ("shot");
@@ -267,7 +267,7 @@ public class ObjectPhysics : MonoBehaviour {
 						}
 						if (PlayerData.attak1lvl > 10) {
 							SetGoatRagdoll (true);
-							npcGO.GetComponent<Rigidbody> ().AddForce ((base.transform.position + Vector3.up / 4f) * 10f * PlayerData.attak1lvl);
+							npcGO.GetComponent<Rigidbody> ().AddForce (((npcGO.transform.position - base.transform.position).normalized + Vector3.up / 4f) * 10f * PlayerData.attak1lvl);
 							StartCoroutine (ReturnControl ());
 							Instantiate (explosionPrefab, transform.position + Vector3.down * 2f, transform.rotation);
 						}
@@ -281,7 +281,7 @@ public class ObjectPhysics : MonoBehaviour {
 						HitBotMessage (bot, 30 + PlayerData.attak1lvl * 5);
 						if (PlayerData.attak1lvl > 10) {
 							SetGoatRagdoll (true);
-							npcGO.GetComponent<Rigidbody> ().AddForce ((base.transform.position + Vector3.up / 4f) * 10f * PlayerData.attak2lvl);
+							npcGO.GetComponent<Rigidbody> ().AddForce (((npcGO.transform.position - base.transform.position).normalized + Vector3.up / 4f) * 10f * PlayerData.attak1lvl);
 							StartCoroutine (ReturnControl ());
 							Instantiate (explosionPrefab, transform.position + Vector3.down * 2f, transform.rotation);
 						}
@@ -675,7 +675,7 @@ public class ObjectPhysics : MonoBehaviour {
 	/// </summary>
 	void SetGoatRagdoll(bool setRagdoll)
 	{
-		GetComponent<Rigidbody>().useGravity = !setRagdoll;
+		GetComponent<Rigidbody>().useGravity = setRagdoll;
 		GetComponent<SphereCollider>().isTrigger = !setRagdoll;
 		GetComponent<Rigidbody>().isKinematic = !setRagdoll;
 		GetComponent<AudioSource>().enabled = !setRagdoll;

@@ -147,7 +147,7 @@ public class PlayerCollider : MonoBehaviour
     /// </summary>
     void SetGoatRagdoll(bool setRagdoll)
     {
-        GetComponentInParent<Rigidbody>().useGravity = !setRagdoll;              // Disables / enables gravity for the GameObject.
+        GetComponentInParent<Rigidbody>().useGravity = setRagdoll;               // Enables / disables gravity for the GameObject.
         GetComponentInParent<SphereCollider>().isTrigger = !setRagdoll;          // Disables / enables trigger for the GameObject.
         GetComponentInParent<Rigidbody>().isKinematic = !setRagdoll;             // Disables / enables kinematic mode for the GameObject.
         GetComponentInParent<AudioSource>().enabled = !setRagdoll;              // Disables / enables audio for the GameObject.

@@ -24,8 +24,8 @@ public class ProjectileLogic : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs every physics step while armed and overlapping, so pushes and hits repeat during the
-    /// second before removal.
+    /// Runs every physics step while armed and overlapping, so pushes repeat during the second
+    /// before removal; people and bots are hit only while they have health left.
     /// </summary>
     private void OnTriggerStay(Collider other)
     {
@@ -45,11 +45,13 @@ public class ProjectileLogic : MonoBehaviour
             if (other.transform.tag == "Men")
             {
                 PeopleAI peAI = other.transform.GetComponent<PeopleAI>();
+                bool killed = false;
 
                 // People with health left are pushed and give the flat 120-point hit reward.
                 if (peAI && peAI.health > 0)
                 {
                     peAI.Push(3);
+                    killed = peAI.health <= 0;
                    
                     HitMessage(peAI.health);
                     AudioM.PlaySound(peAI.soundOnHit);
@@ -59,6 +61,7 @@ public class ProjectileLogic : MonoBehaviour
                 if (peA && peA.health > 0)
                 {
                     peA.Push(3);
+                    killed = peA.health <= 0;
                    
                     HitMessage(peA.health);
                     AudioM.PlaySound(peA.SoundOnHit);
@@ -67,13 +70,17 @@ public class ProjectileLogic : MonoBehaviour
                 // AddScores checks ItemInfo.block, so a person's item points count only once.
                 hittedItem = other.gameObject.GetComponent<ItemInfo>();
                 AddScores(hittedItem);
-                MainConroller.Instance.taskController.IncrementItem(ItemType.BazookaKill);
+                if (killed)
+                    MainConroller.Instance.taskController.IncrementItem(ItemType.BazookaKill);
             }
             if (other.transform.tag == "Bot")
             {
                 ManAI ai = other.GetComponent<ManAI>();
-                ai.healthCurrent -= 100;
-                HitBotMessage(ai, 100);
+                if (ai.healthCurrent > 0)
+                {
+                    ai.healthCurrent -= 100;
+                    HitBotMessage(ai, 100);
+                }
             }
         }
     }

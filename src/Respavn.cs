@@ -22,7 +22,7 @@ public class Respavn : MonoBehaviour
     {
         t++;
         // пересоздание после падения 
-        if (t > 100) {
+        if (t == 101) {
             // Runs in FixedUpdate, so the 100-tick delay is measured in physics steps; at the
             // default 0.02 s step that is about 2 seconds. The prefab is loaded by objname from a
             // Resources folder.

@@ -26,7 +26,7 @@ public class Restart : MonoBehaviour
     {
 		t++;
 		// пересоздание после падения 
-		if(t>100){
+		if(t==101){
 			// Same delay as Respavn, about 2 seconds at the default physics step. Unlike Respavn,
 			// this does not update Hide.men.
 			GameObject obj=(GameObject)Instantiate(Resources.Load(objname, typeof(GameObject)));

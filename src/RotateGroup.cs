@@ -21,9 +21,8 @@ public class RotateGroup : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds (0.5f);
-            // The step uses the last frame's delta, not the 0.5-second wait: speed 20 at 60 fps
-            // gives about 0.33 degrees per step.
-            currentVector = Vector3.up * Time.deltaTime * speed;
+            // The step covers the 0.5-second wait: speed 20 gives 10 degrees per step.
+            currentVector = Vector3.up * 0.5f * speed;
             for (int i = 0; i < objectsToRotate.Length; i++)
             {
                 objectsToRotate[i].Rotate(currentVector);

@@ -373,6 +373,45 @@ public class PlayerWorldTests : GameTest
     class Presser : MonoBehaviour { void Update() { Press("AttackButton"); Destroy(this); } }
 
     [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AboveLevelTenAStrikeThrowsTheGoatAwayFromItsTargetAndAStompInTheAirLetsItFall(bool stomp)
+    {
+        Play();
+        Find("Man1").transform.position = new Vector3(0, 1, 2);
+        Run(0.1f);
+        PlayerData.attak1lvl = 11;
+        Press("JumpButton");
+        Run(0.3f);
+        var at = Player.transform.position;
+        if (stomp) Physics.HitDown(); else Press("AttackButton");
+        Run(0.4f);
+        var now = Player.transform.position;
+        Assert.True(stomp ? now.y < at.y - 0.5f : now.z < at.z - 1f, "from " + at + " to " + now);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void AStompAboveLevelTenPushesAFallenWalkerAwayFromTheGoat()
+    {
+        Play();
+        Walk(100, 0);
+        var body = Scenes.Root("Walker");
+        body.tag = "Men";
+        body.transform.position = new Vector3(100, 0, 2);
+        Scenes.Add<BoxCollider>(body);
+        Scenes.Add<Rigidbody>(body); // a knocked-down walker's body is dynamic
+        Scenes.Activate();
+        Run(0.1f);
+        PlayerData.attak1lvl = 11;
+        Physics.HitDown();
+        Run(0.2f);
+        Assert.InRange(body.transform.position.x, 99.9f, 100.1f);
+        Assert.True(body.transform.position.z > 2.2f, "at " + body.transform.position);
+        AssertNoExceptions();
+    }
+
+    [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void AStrikePicksTheFirstNpcInReachElseTheFirstCar(bool withBot)
@@ -451,6 +490,22 @@ public class PlayerWorldTests : GameTest
         AssertNoExceptions();
     }
 
+    [Fact]
+    public void AHelperStruckByAPoliceCarFallsToTheGround()
+    {
+        Play();
+        var cop = CopCar("CarCop", new Vector3(-30, 1, 0));
+        Scenes.Activate();
+        Run(0.1f);
+        Physics.MarshOfTheMurlocks();
+        var helper = Object.FindObjectsOfType<Murl>().Single().transform;
+        helper.position = new Vector3(20, 1, 20);
+        cop.transform.position = new Vector3(20, 1, 22);
+        Run(0.5f);
+        Assert.True(helper.position.y < 0.5f, "at " + helper.position);
+        AssertNoExceptions();
+    }
+
     // 4. Vehicles hitting the player
 
     [Theory]
@@ -473,7 +528,10 @@ public class PlayerWorldTests : GameTest
         Assert.Equal(knocked, !character.enabled);
         Assert.Equal(before + gold, Gold);
         if (tag == "Car") Assert.True(car.GetComponent<CarAI>().onfire);
-        Run(5f);
+        float y = Player.transform.position.y;
+        Run(1f);
+        Assert.Equal(knocked, Player.transform.position.y < y - 0.3f); // a knocked goat falls back
+        Run(4f);
         Assert.True(character.enabled);
         Assert.True(Player.GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(1f, Time.timeScale);
@@ -613,6 +671,25 @@ public class PlayerWorldTests : GameTest
         Assert.Empty(Object.FindObjectsOfType<ProjectileLogic>());
         Assert.NotEqual(new Vector3(0.5f, 1.5f, 105), crate.transform.position);
         Assert.True(far.GetComponent<Rigidbody>().velocity.x > 0);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void ARocketCountsEachKillOnceThoughASlowFrameRunsSeveralPhysicsSteps()
+    {
+        Play();
+        ArmBazooka();
+        Find("Man1").transform.position = new Vector3(0.5f, 1, 70);
+        Bot(new Vector3(-1.5f, 1, 70));
+        Scenes.Activate();
+        int kills = 0;
+        MainConroller.Instance.taskController.ItemIncremented += item => kills += item == ItemType.BazookaKill ? 1 : 0;
+        Run(0.1f);
+        int gold = Gold;
+        Press("BazookaButton");
+        Frames(15, 0.1f);
+        Assert.Equal(1, kills);
+        Assert.Equal(gold + 120 + 7 + 7, Gold);
         AssertNoExceptions();
     }
 
