@@ -31,9 +31,10 @@ public class CopCarAi : MonoBehaviour
     public void Stop()
     {
         // Removal, explosion and deactivation happen 2 seconds later, so the agent halts first and
-        // the wreck lingers briefly.
+        // the wreck lingers briefly; isOn off keeps Update from driving it on.
         StartCoroutine(OffGO());
         agent.Stop();
+        isOn = false;
     }
 
 
@@ -105,6 +106,9 @@ public class CopCarAi : MonoBehaviour
 
     public void Eats()
     {
+        // An eaten car frees its slot in the pursuer list it was spawned into.
+        CopController.Instance.copsCar.Remove(gameObject);
+        CopController.Instance.militaryCar.Remove(gameObject);
         CubeManager.Instance.CreateCubeInom(transform, 1, 2, 2, Vector3.zero);
         gameObject.SetActive(false);
         isOn = true;

@@ -118,12 +118,14 @@ public class CopController : MonoBehaviour {
 
 	void CreateCops()
 	{
+        // Each level sets only its own quotas, so those of a higher level it falls from are
+        // cleared first.
+        star1cop = star2copCar = star3militari = star4militariCar = star5godzila = 0;
         switch (stars)
         {
-            // At zero stars no quota is lowered, so pursuers keep spawning up to the previous
-            // level's caps.
             case 0:
                 Debug.Log("lol bliat");
+                StartCoroutine(PulseStars(0));
                 break;
 
             case 1:
@@ -179,8 +181,8 @@ public class CopController : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// The first st star icons blink 7 times at 0.4-second intervals, then stay lit; star must hold
-	/// at least st entries.
+	/// The first st star icons blink 7 times at 0.4-second intervals, then stay lit; the others go
+	/// out. star must hold at least st entries.
 	/// </summary>
 	IEnumerator PulseStars(int st)
 	{
@@ -195,7 +197,7 @@ public class CopController : MonoBehaviour {
 
 			yield return new WaitForSeconds(0.4f);
 
-			for (int k = st - 1; k >= 0; k--)
+			for (int k = star.Length - 1; k >= 0; k--)
 			{
 				star[k].SetActive(false);
 			}

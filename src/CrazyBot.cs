@@ -216,15 +216,14 @@ public class CrazyBot : MonoBehaviour
     }
     void FindTarget()
     {
-        // Waiting() does not return here, so the code below still runs and can replace the waiting
-        // state with a chase.
+        // With fewer than three live bots the bot waits instead of picking a target.
         if (СrazyBotsController.Instance.aLiveBots.Count < 3)
         {
             Waiting();
+            return;
         }
-        // Index 0 picks the player. Index n picks aLiveBots[n - 1], so the last live bot can never
-        // be chosen.
-        int random = UnityEngine.Random.Range(0, СrazyBotsController.Instance.aLiveBots.Count);
+        // Index 0 picks the player. Index n picks aLiveBots[n - 1], up to the last live bot.
+        int random = UnityEngine.Random.Range(0, СrazyBotsController.Instance.aLiveBots.Count + 1);
         if (random == 0)
         {
             targetTransform = player;
@@ -295,8 +294,9 @@ public class CrazyBot : MonoBehaviour
 
 
     /// <summary>
-    /// Returns false when this hit disables the bot. Otherwise the bot either flees (one chance in
-    /// four, from randnum &lt; 0.5 out of 0 to 2) or turns to fight the attacker.
+    /// Returns false when this hit disables the bot. Otherwise a bot not already chasing the attacker
+    /// or fighting either flees (one chance in four, from randnum &lt; 0.5 out of 0 to 2) or turns to
+    /// fight the attacker.
     /// </summary>
     public bool GetDamage(int damage,GameObject enemi)
     {
@@ -313,9 +313,8 @@ public class CrazyBot : MonoBehaviour
         }
         else
         {
-            // The part after || holds for every value of state, so this branch runs on every hit
-            // that does not kill.
-            if (state == 1 && targetTransform != enemi.transform || (state != 1 || state != 2))
+            // A bot chasing someone else, or neither chasing nor fighting, reacts to the hit.
+            if (state == 1 && targetTransform != enemi.transform || (state != 1 && state != 2))
             {
                 runToTargetTimer = 0;
                 waitTimer = 0;
@@ -509,7 +508,7 @@ public class CrazyBot : MonoBehaviour
     void SetGoatRagdoll(bool setRagdoll)
     {
         
-        GetComponent<Rigidbody>().useGravity = !setRagdoll ;
+        GetComponent<Rigidbody>().useGravity = setRagdoll;
         GetComponent<Rigidbody>().isKinematic = !setRagdoll;
 
         if (!setRagdoll) {  StartCoroutine(SetGoatOnFeet()); }

@@ -91,10 +91,13 @@ public class ManAI : MonoBehaviour
         yield return new WaitForSeconds(0.7f);
 
         canAttack = true;
-        // Goes back to chasing only if the character was not disabled or killed meanwhile.
+        // Goes back to chasing, its agent resumed, only if the character was not disabled or killed
+        // meanwhile, since both turn the agent off.
         if (isOn)
+        {
             SetState(2);
-        agent.Resume();
+            agent.Resume();
+        }
     }
 
     void DealDameage(int damage)
@@ -321,9 +324,9 @@ public class ManAI : MonoBehaviour
     {
         gameObject.tag = "Untagged";
         onFire = true;
-        gameObject.AddComponent<SphereCollider>();
-        gameObject.GetComponent<SphereCollider>().isTrigger = true;
-        gameObject.GetComponent<SphereCollider>().radius = 1.5f;
+        SphereCollider sphere = gameObject.AddComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = 1.5f;
 
     }
 
@@ -341,7 +344,6 @@ public class ManAI : MonoBehaviour
 
         isOn = true;
         GetComponent<NavMeshAgent>().enabled = true;
-        MainConroller.Instance.taskController.IncrementItem(ItemType.EatHumen);
     }
 
     void OnTriggerEnter(Collider other)

@@ -263,6 +263,39 @@ public class NpcTests : GameTest
         Assert.Equal(cops + cars + soldiers + armyCars + godzilas, police.transform.childCount);
         AssertNoExceptions();
     }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void FallingAggroPutsOutTheLostStarsAndStopsTheirPursuers(int stars)
+    {
+        Play();
+        var police = CopController.Instance;
+        police.prefabs = new[] { Cop(0, 0, ""), CopCar(1, false), Cop(2, 0, "") };
+        police.aggroLvl = police.forStars.z;
+        Seconds(8);
+        Assert.True(Lit(3) && police.copsCar.Count == 1 && police.military.Count == 1);
+        police.aggroLvl = stars * police.forStars.x;
+        Seconds(15);
+        for (int i = 1; i <= 3; i++) Assert.Equal(i <= stars, Lit(i));
+        Assert.Equal(new[] { 1, 1 }, new[] { police.copsCar.Count, police.military.Count });
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void AnEatenCopCarLeavesThePursuitList()
+    {
+        Play();
+        Cubes();
+        var police = CopController.Instance;
+        police.prefabs = new[] { Cop(0, 0, ""), CopCar(1, false) }; police.aggroLvl = police.forStars.y;
+        Assert.True(RunUntil(() => police.copsCar.Count > 0, 15));
+        var car = police.copsCar[0];
+        car.GetComponent<CopCarAi>().Eats();
+        Assert.DoesNotContain(car, police.copsCar);
+        AssertNoExceptions();
+    }
+
     // 2. Ambient spawner
 
     [Fact]
@@ -303,9 +336,9 @@ public class NpcTests : GameTest
         Player.transform.position = Arena + Vector3.up;
         var counted = new List<ItemType>();
         MainConroller.Instance.taskController.ItemIncremented += counted.Add;
-        var bots = Crazy(2, 1);
-        Seconds(3);
-        Assert.Equal(2, bots.aLiveBots.Count);
+        var bots = Crazy(3, 1); // with fewer than three alive, the bots pick no target
+        Seconds(4);
+        Assert.Equal(3, bots.aLiveBots.Count);
         Assert.Equal("Pooled0", bots.aLiveBots[0].name);
         foreach (var bot in bots.aLiveBots)
         {
@@ -321,7 +354,7 @@ public class NpcTests : GameTest
         Assert.Equal(new[] { fighter }, bots.poolBots); // out of the live list, which the bots pick targets from
         Assert.True(RunUntil(() => fighter.activeSelf, 5)); // the arena refills with it
         Assert.Equal(fighter.GetComponent<CrazyBot>().health, fighter.GetComponent<CrazyBot>().currentHealth);
-        Assert.Equal(2, bots.aLiveBots.Count);
+        Assert.Equal(3, bots.aLiveBots.Count);
         Assert.Contains(ItemType.Zombi, counted);
         AssertNoExceptions();
     }
@@ -340,6 +373,25 @@ public class NpcTests : GameTest
         Assert.Equal(alive, victim.activeSelf);
         Assert.Equal(alive, bots.aLiveBots.Contains(victim));
         if (flees) Assert.True(agent.speed == 6f && !agent.isStopped && Flat(agent.destination, victim.transform.position) >= 5);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void ABotKnockedByACopCarFallsBackToTheGround()
+    {
+        Play();
+        var bots = Crazy(1);
+        Seconds(2);
+        var bot = bots.aLiveBots[0];
+        var car = Scenes.Root("CopCar");
+        car.tag = "CarCop";
+        car.transform.position = bot.transform.position + Vector3.forward;
+        Add<BoxCollider>(car).isTrigger = true;
+        Add<CopCarAi>(car).agroDistanse = 0; // parked
+        Scenes.Activate();
+        Seconds(3);
+        Assert.True(Flat(bot.transform.position, car.transform.position) > 5); // knocked away
+        Assert.Equal(0f, bot.transform.position.y, 2);
         AssertNoExceptions();
     }
 
@@ -478,6 +530,9 @@ public class NpcTests : GameTest
         Player.transform.position = dog.transform.position + new Vector3(8, 1, 0);
         Assert.True(RunUntil(() => Control.Health < 100, 10));
         Assert.Equal(90, Control.Health);
+        ai.Eats(); // bitten and let go
+        Assert.Equal(new[] { ItemType.EatAnimal }, counted);
+        counted.Clear();
 
         for (int i = 0; i < 2; i++) { Strike(dog); Seconds(1.1f); }
         Assert.Equal(new[] { ItemType.Dog, ItemType.Man }, counted);
