@@ -21,7 +21,7 @@ public class AI : MonoBehaviour {
 	public int stateAnim;
 	public bool doesAnimations = true;
 	private GameObject tempNode;
-	private Transform trTrain4;
+	public Transform trTrain4;
 	private float distMoveToS = 9f;
 	private GameObject preNode;
 	private GameObject newNode;
@@ -88,8 +88,9 @@ public class AI : MonoBehaviour {
 		}else if(speed >=6f){
 		}
 	}
-		// A null pick from FindNewNode falls back to the start node.
+		// A null pick from FindNewNode falls back to the start node; without one the walker stands.
 		if(curNode == null){curNode= tempNode;}
+		if(curNode == null){return;}
 				// Look at the curNode
 		Quaternion rotation = Quaternion.LookRotation(curNode.transform.position - myTr.position);
 		myTr.rotation = Quaternion.Slerp(myTr.rotation, rotation, Time.deltaTime * damping);
@@ -127,8 +128,8 @@ public class AI : MonoBehaviour {
 		int wtf = 10;
 		possibleNodes = curNode.GetComponent<Waypoint>().possibleNodes;
 		// At most 10 random draws. With dontBackTrack, a draw equal to the previous node is
-		// rejected, so a node whose only neighbour is preNode yields null.
-		while(newNode==null&&wtf-->0){
+		// rejected, so a node whose only neighbour is preNode, or none, yields null.
+		while(newNode==null&&possibleNodes.Length>0&&wtf-->0){
 			newNode = possibleNodes[Random.Range(0,possibleNodes.Length)];
 			if(dontBackTrack && newNode == preNode){
 				newNode=null;
@@ -139,9 +140,9 @@ public class AI : MonoBehaviour {
 	}
 	
 	public GameObject FindStartNode(){
-        GameObject closestNode = gameObject;
+        GameObject closestNode = null;
 		GameObject[] curNodes = GameObject.FindGameObjectsWithTag("Node");	
-		// Only nodes within 5 units count; if there are none, the walker's own object is returned.
+		// Only nodes within 5 units count; if there are none, null is returned.
 		float shortest = 5f ;
 		Vector3 curPos = transform.position;
 		for(int i=0; i<curNodes.Length; i++){

@@ -237,8 +237,8 @@ public class CarAI : MonoBehaviour {
 		// Up to 10 random picks; with dontBackTrack the previous node is refused, so a node whose
 		// only link is preNode yields null and disables the car on the next Update.
 		possibleNodes = curNode.GetComponent<WaypointNew>().possibleNodes;
-			// A dead end with dontBackTrack hides the car and sends it back toward preNode.
-			if(dontBackTrack && possibleNodes.Length == 0)
+			// A dead end hides the car and sends it back toward preNode.
+			if(possibleNodes.Length == 0)
 			{
 				gameObject.SetActive(false);
 				return preNode;

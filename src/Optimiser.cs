@@ -60,7 +60,8 @@ public class Optimiser : MonoBehaviour
 
                 if (distance > 60) 
                 {
-                    if (peopleAI[i].on)
+                    // A body hidden after its fall keeps on, so only its respawn shows it again.
+                    if (peopleAI[i].on && goS[i].activeSelf)
                     {
                         peopleAI[i].on = false;
                         goS[i].SetActive(false);

@@ -113,9 +113,9 @@ public class PeopleAI : MonoBehaviour
 	{
 		if(!animator)animator=GetComponent<Animator>();
 
-		// Re-issues the destination after reactivation by the optimiser; it relies on points
-		// already being filled by Start.
-		if(stateAI==StateAI.Forw || stateAI==StateAI.Back)
+		// Re-issues the destination after reactivation by the optimiser. The first enable comes
+		// before Start, which fills points and sets the destination itself (myTransform is set there).
+		if(myTransform && (stateAI==StateAI.Forw || stateAI==StateAI.Back))
 		{
 			animator.SetInteger("switch", 1);
 			agent.SetDestination(points[indexStart]);

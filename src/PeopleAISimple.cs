@@ -232,6 +232,9 @@ public class PeopleAISimple : MonoBehaviour
 			health = 3;
 			speed = 1f;
 			base.gameObject.GetComponent<Rigidbody>().isKinematic = true;
+			// Back upright where it was knocked down (vPosCur stops with the walk), facing its target.
+			myTr.position = vPosCur;
+			myTr.rotation = Quaternion.LookRotation(vTarget - vPosCur);
 		}
 		else
 		{

@@ -24,6 +24,8 @@ public class RCCAIWaypointsContainer : MonoBehaviour
         for (int i = 0; i < waypoints.Count; i++)
         {
 
+            if (!waypoints[i])
+                continue;
             Gizmos.color = new Color(0f, 1f, 1f, .3f);
             Gizmos.DrawSphere(waypoints[i].transform.position, 2f);
             Gizmos.DrawWireSphere(waypoints[i].transform.position, 20f);
@@ -36,7 +38,7 @@ public class RCCAIWaypointsContainer : MonoBehaviour
 
                 // The closing line is drawn only when there are at least three waypoints, and then
                 // once again for each i below Count - 2.
-                if (i < waypoints.Count - 2)
+                if (i < waypoints.Count - 2 && waypoints[0] && waypoints[waypoints.Count - 1])
                     Gizmos.DrawLine(waypoints[waypoints.Count - 1].position, waypoints[0].position);
 
             }

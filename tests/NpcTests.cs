@@ -138,6 +138,22 @@ public class NpcTests : GameTest
         return nodes;
     }
 
+    // A walker on a straight path of three points under the optimiser that moves it.
+    static PeopleAISimple Walker()
+    {
+        var root = Scenes.Root("Walkers");
+        Add<OptimizerSimple>(root).player = Player.transform;
+        var path = Scenes.Child(root, "Path");
+        for (int i = 0; i < 3; i++) Scenes.Child(path, "P" + i, true, -20, 0, 10 + 10 * i);
+        var walker = Scenes.Child(root, "Walker", true, -20, 0, 10);
+        Add<Animator>(walker);
+        Add<AudioSource>(walker);
+        Add<Rigidbody>(walker).isKinematic = true;
+        var simple = Add<PeopleAISimple>(walker);
+        simple.path = path.transform; simple.randPath = 0;
+        return simple;
+    }
+
     static List<ItemType> CountItems()
     {
         var counted = new List<ItemType>();
@@ -443,8 +459,10 @@ public class NpcTests : GameTest
             Assert.Equal(2, counted.Count(t => t == ItemType.Man)); // the fall counts its item and a man
             Frames(80);
             Assert.False(man.activeSelf);
+            Player.transform.position = new Vector3(300, 1, 0);
+            Frames(20 * 2, 1f / 20); // a trip out of the optimiser's reach does not bring the body back early
             Player.transform.position = new Vector3(man.transform.position.x + 55, 1, man.transform.position.z);
-            Frames(20 * 230, 1f / 20);
+            Frames(20 * 228, 1f / 20);
             Assert.False(man.activeSelf);
             Frames(20 * 15, 1f / 20);
             Assert.True(man.activeSelf);
@@ -452,6 +470,22 @@ public class NpcTests : GameTest
             var back = man.transform.position;
             Assert.True(RunUntil(() => Vector3.Distance(man.transform.position, back) > 2, 20)); // walking again
         }
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void APedestrianActiveAtLoadTakesItsPathFromStart()
+    {
+        Play();
+        var path = Scenes.Root("Path");
+        for (int i = 0; i < 3; i++) Scenes.Child(path, "P" + i, true, 40, 0, 10 * i);
+        var man = Body(Scenes.Root("Man"), 2);
+        man.transform.position = new Vector3(40, 0, 1);
+        Add<Animator>(man);
+        Add<PeopleAI>(man).path = path.transform; // points are left to Start
+        Scenes.Activate();
+        Frames(2);
+        Assert.Equal(new Vector3(40, 0, 0), man.GetComponent<NavMeshAgent>().destination);
         AssertNoExceptions();
     }
 
@@ -521,16 +555,9 @@ public class NpcTests : GameTest
     public void WalkersPaceTheirPathBackAndForthAndGoFromNodeToNode()
     {
         Play();
-        var root = Scenes.Root("Walkers");
-        Add<OptimizerSimple>(root).player = Player.transform;
-        var path = Scenes.Child(root, "Path");
-        for (int i = 0; i < 3; i++) Scenes.Child(path, "P" + i, true, -20, 0, 10 + 10 * i);
-        var walker = Scenes.Child(root, "Walker", true, -20, 0, 10);
-        Add<Animator>(walker);
-        Add<AudioSource>(walker);
-        Add<Rigidbody>(walker).isKinematic = true;
-        var simple = Add<PeopleAISimple>(walker);
-        simple.path = path.transform; simple.speed = 5; simple.randPath = 0;
+        var simple = Walker();
+        var walker = simple.gameObject;
+        simple.speed = 5;
 
         var nodes = Square("Plaza", new Vector3(20, 0, 40));
         var stroller = Scenes.Root("Stroller");
@@ -551,6 +578,58 @@ public class NpcTests : GameTest
         }
         Assert.Equal(new float[] { 10, 30, 10, 30, 10, 30, 10, 30 }, ends.Take(8));
         Assert.True(visited.Count >= 3);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void AKnockedDownWalkerComesBackUprightOnItsPath()
+    {
+        Play();
+        var simple = Walker();
+        var walker = simple.gameObject;
+        simple.regenerationTime = 5;
+        Scenes.Activate();
+        Seconds(3);
+        Player.transform.position = new Vector3(80, 1, 0);
+        simple.Push(3);
+        Seconds(3);
+        Assert.False(walker.activeSelf);
+        Seconds(5);
+        Assert.True(walker.activeSelf);
+        for (int i = 0; i < 3; i++, Seconds(1))
+        {
+            Assert.Equal(-20f, walker.transform.position.x, 3);
+            Assert.Equal(1f, walker.transform.up.y, 3); // upright
+        }
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void AWalkerBoundForTheExitWaitsForTheTrainAndOneWithNoNodeNearStands()
+    {
+        Play();
+        var nodes = Square("Station", new Vector3(60, 0, 40));
+        nodes[0].GetComponent<Waypoint>().possibleNodes = new GameObject[0]; // the exit leads on nowhere
+        var walker = Scenes.Root("Passenger");
+        var start = nodes[0].transform.position + new Vector3(-3, 0, 0);
+        walker.transform.position = start;
+        Add<Animator>(walker);
+        var ai = Add<AI>(walker);
+        ai.speed = 1; ai.exitObj = nodes[0]; ai.trTrain4 = Scenes.Root("Train4").transform;
+        ai.trTrain4.position = new Vector3(200, 0, 40);
+        var stray = Scenes.Root("Stray");
+        stray.transform.position = new Vector3(60, 0, 60);
+        Add<Animator>(stray);
+        Add<AI>(stray);
+        Scenes.Activate();
+
+        Seconds(3);
+        Assert.Equal(start, walker.transform.position);
+        ai.trTrain4.position = start + new Vector3(0, 0, 5);
+        Seconds(3);
+        Assert.True(Vector3.Distance(nodes[0].transform.position, walker.transform.position) < 1);
+        Assert.Equal(new Vector3(60, 0, 60), stray.transform.position);
+        Assert.Contains("curNode==NULL", Log);
         AssertNoExceptions();
     }
     // 5. Traffic
@@ -623,6 +702,20 @@ public class NpcTests : GameTest
         if (ahead != null) ahead.isOn = true;
         var (_, end) = Drive(car.gameObject, 8);
         Assert.True(end.z > 65, cause + ": got to " + end.z);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void ACarAtADeadEndLeavesTheRoad()
+    {
+        Play();
+        var road = Road("Lane", new Vector3(100, 0.5f, 0), new Vector3(100, 0.5f, 25));
+        NodeOf(road, 1).GetComponent<WaypointNew>().possibleNodes = new GameObject[0];
+        var car = Car("Car", new Vector3(100, 0.5f, 0), road);
+        Scenes.Activate();
+        Seconds(5);
+        Assert.False(car.gameObject.activeSelf);
+        Assert.True(car.transform.position.z > 20);
         AssertNoExceptions();
     }
 
