@@ -280,6 +280,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
+            if (isKinematic) return; // as in Unity, a force does not act on a kinematic body
             switch (mode)
             {
                 case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
@@ -288,7 +289,7 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-        public void AddTorque(Vector3 torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
+        public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque / mass * Time.fixedDeltaTime; }
 
         internal void Integrate(float dt)
         {
