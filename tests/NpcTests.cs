@@ -564,6 +564,11 @@ public class NpcTests : GameTest
         Player.transform.position = dog.transform.position + new Vector3(8, 1, 0);
         Assert.True(RunUntil(() => Control.Health < 100, 10));
         Assert.Equal(90, Control.Health);
+        var agent = dog.GetComponent<NavMeshAgent>();
+        for (int f = 0; f < 100 && !agent.isStopped; f++) Seconds(0.05f); // its next bite stops it
+        ai.Shvashen(); // grabbed meanwhile: the bite's end leaves the agent off and stopped
+        Seconds(1);
+        Assert.True(agent.isStopped);
         ai.Eats(); // bitten and let go
         Assert.Equal(new[] { ItemType.EatAnimal }, counted);
         counted.Clear();
