@@ -575,7 +575,7 @@ public class NpcTests : GameTest
 
         for (int i = 0; i < 2; i++) { Strike(dog); Seconds(1.1f); }
         Assert.Equal(new[] { ItemType.Dog, ItemType.Man }, counted);
-        Assert.False(dog.GetComponent<NavMeshAgent>().enabled);
+        Assert.False(agent.enabled);
         Seconds(3);
         Assert.False(dog.activeSelf);
         AssertNoExceptions();
