@@ -426,7 +426,7 @@ public class CrazyBot : MonoBehaviour
 
 
 
-                    SetGoatRagdoll(true);
+                    SetRagdoll(true);
 
 
                     // Adding up / 8 to the unit push direction tilts the knock-back upward. The
@@ -439,7 +439,7 @@ public class CrazyBot : MonoBehaviour
             {
                 if (other.GetComponentInParent<CopCarAi>() != null)
                 {
-                    SetGoatRagdoll(true);
+                    SetRagdoll(true);
 
 
                     gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized + Vector3.up / 8) * 400);
@@ -464,7 +464,7 @@ public class CrazyBot : MonoBehaviour
             {
                 if (other.GetComponentInParent<CarAI>().speed > 0)
                 {
-                    SetGoatRagdoll(true);
+                    SetRagdoll(true);
 
 
                     gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized + Vector3.up / 8) * 400);
@@ -480,7 +480,7 @@ public class CrazyBot : MonoBehaviour
             // Assumes a CopCarAi exists on the parent. The same applies to the CarMil branch.
             if (other.GetComponentInParent<CopCarAi>().isOn)
             {
-                SetGoatRagdoll(true);
+                SetRagdoll(true);
 
 
                 gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized + Vector3.up / 8) * 250);
@@ -491,7 +491,7 @@ public class CrazyBot : MonoBehaviour
         {
             if (other.GetComponentInParent<CopCarAi>().isOn)
             {
-                SetGoatRagdoll(true);
+                SetRagdoll(true);
 
                 gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized +
                 Vector3.up / 4) * 250);
@@ -505,15 +505,15 @@ public class CrazyBot : MonoBehaviour
     /// Turning ragdoll on enables gravity and physics. Turning it off makes the body kinematic and
     /// stands it upright after 2 seconds.
     /// </summary>
-    void SetGoatRagdoll(bool setRagdoll)
+    void SetRagdoll(bool setRagdoll)
     {
         
         GetComponent<Rigidbody>().useGravity = setRagdoll;
         GetComponent<Rigidbody>().isKinematic = !setRagdoll;
 
-        if (!setRagdoll) {  StartCoroutine(SetGoatOnFeet()); }
+        if (!setRagdoll) {  StartCoroutine(SetOnFeet()); }
     }
-    IEnumerator SetGoatOnFeet()
+    IEnumerator SetOnFeet()
     {
         yield return new WaitForSeconds(2);
         // Keeps the current heading (y) but restores the starting pitch and roll.

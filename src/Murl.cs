@@ -13,7 +13,7 @@ public class Murl : MonoBehaviour {
 	// Use this for initialization
     public void StartRun(float time)
     {
-        SetGoatRagdoll(false);
+        SetRagdoll(false);
         timeToDie = time;
         timer = 0f;
         isOn = true;
@@ -92,7 +92,7 @@ public class Murl : MonoBehaviour {
                 {
                      // Hands the projectile to physics before any force is applied; a kinematic
                      // body would ignore the force and torque.
-                     SetGoatRagdoll(true);
+                     SetRagdoll(true);
                      // Direction is away from the car plus a small lift of 1/8 of up, scaled by
                      // 400.
                      gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized + Vector3.up / 8) * 400);
@@ -102,7 +102,7 @@ public class Murl : MonoBehaviour {
             }
             else if (other.GetComponentInParent<CopCarAi>() != null)
             {
-                SetGoatRagdoll(true);
+                SetRagdoll(true);
                 gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized + Vector3.up / 8) * 400);
                 gameObject.GetComponent<Rigidbody>().AddTorque(Random.onUnitSphere * 300);
                 Object.Instantiate(explosionPrefab, other.transform.position + Vector3.forward*2, transform.rotation);
@@ -140,7 +140,7 @@ public class Murl : MonoBehaviour {
         if (other.transform.tag == "CarAttack")
             if (other.GetComponentInParent<CarAI>() != null && other.GetComponentInParent<CarAI>().speed > 0)
             {
-                SetGoatRagdoll(true);
+                SetRagdoll(true);
                 gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized + Vector3.up / 8) * 400);
                 gameObject.GetComponent<Rigidbody>().AddTorque(Random.onUnitSphere * 300);
                 Object.Instantiate(explosionPrefab, other.transform.position + Vector3.forward * 2, transform.rotation);
@@ -149,20 +149,20 @@ public class Murl : MonoBehaviour {
         if (other.transform.tag == "CarCop" && other.GetComponentInParent<CopCarAi>().isOn)
         {
             Object.Instantiate(explosionPrefab, other.transform.position + Vector3.forward * 2, transform.rotation);
-            SetGoatRagdoll(true);
+            SetRagdoll(true);
             gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized + Vector3.up / 8) * 250);
             gameObject.GetComponent<Rigidbody>().AddTorque(Random.onUnitSphere * 300);
         }
         if (other.transform.tag == "CarMil" && other.GetComponentInParent<CopCarAi>().isOn)
         {
             Object.Instantiate(explosionPrefab, other.transform.position + Vector3.forward * 2, transform.rotation);
-            SetGoatRagdoll(true);
+            SetRagdoll(true);
             gameObject.GetComponent<Rigidbody>().AddForce(((transform.position - other.transform.position).normalized + Vector3.up / 4) * 250);
             GetComponent<Rigidbody>().AddTorque(Random.onUnitSphere * 300);
         }
     }
 
-    void SetGoatRagdoll(bool setRagdoll)
+    void SetRagdoll(bool setRagdoll)
     {
         // True gives a free physics body with gravity. False gives a kinematic body moved only by
         // this script.
