@@ -452,8 +452,8 @@ public class CrazyBot : MonoBehaviour
 
         if (other.transform.tag == "Destroyable")
         {
-            DestroyableBuild DaB = other.GetComponent<DestroyableBuild>();
-            DaB.Dest();
+            DestroyableBuild dest = other.GetComponent<DestroyableBuild>();
+            dest.Dest();
 
         }
 

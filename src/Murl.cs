@@ -60,12 +60,12 @@ public class Murl : MonoBehaviour {
         if (other.transform.tag == "CrazyBot")
         {
           
-                CrazyBot c1 = other.transform.GetComponent<CrazyBot>();
-                if (c1 && c1.health > 0)
+                CrazyBot crBot = other.transform.GetComponent<CrazyBot>();
+                if (crBot && crBot.health > 0)
                 {
                     // Damage grows with the upgrade level. For example, level 2 gives 20 + 2*3 =
                     // 26.
-                    c1.GetDamageFromPlayer(20 + PlayerData.attak1lvl * 3);
+                    crBot.GetDamageFromPlayer(20 + PlayerData.attak1lvl * 3);
                     objPh.HitMessage(20 + PlayerData.attak1lvl * 3);
                 }
         }
@@ -132,8 +132,8 @@ public class Murl : MonoBehaviour {
         if (other.transform.tag == "Destroyable" && !attak)
         {
             attak = true;
-            DestroyableBuild idest = other.GetComponent<DestroyableBuild>();
-            idest.Dest();
+            DestroyableBuild dest = other.GetComponent<DestroyableBuild>();
+            dest.Dest();
             hittedItem = other.gameObject.GetComponent<ItemInfo>();
             objPh.AddScores(hittedItem);
         }
