@@ -56,37 +56,37 @@ public class СrazyBotsController : MonoBehaviour {
         // Rejects an id outside prefabs; a pooled bot is then reused whatever id was requested.
         if (id + 1 > prefabs.Length) return;
 
-        GameObject z;
+        GameObject bot;
         if (poolBots.Count > 0)
         {
             // Takes the last pooled entry, so the pool shrinks from its end.
-            z = poolBots[poolBots.Count - 1];
-            poolBots.Remove(z);
+            bot = poolBots[poolBots.Count - 1];
+            poolBots.Remove(bot);
             // A pooled bot died, so it comes back with full health.
-            z.GetComponent<CrazyBot>().currentHealth = z.GetComponent<CrazyBot>().health;
+            bot.GetComponent<CrazyBot>().currentHealth = bot.GetComponent<CrazyBot>().health;
 
         }
         else
         {
-            z = Instantiate(prefabs[id]);
+            bot = Instantiate(prefabs[id]);
         }
         // The bot must carry a CrazyBot component.
-        aLiveBots.Add(z);
-        z.transform.position = _position;
-        z.transform.SetParent(this.gameObject.transform);
-        z.SetActive(true);
-        z.GetComponent<CrazyBot>().Waiting();
+        aLiveBots.Add(bot);
+        bot.transform.position = _position;
+        bot.transform.SetParent(this.gameObject.transform);
+        bot.SetActive(true);
+        bot.GetComponent<CrazyBot>().Waiting();
     }
 
     private Vector3 GetRndSpawnPosition(out bool error)
     {
         error = false;
         Vector2 _position_on_circle = new Vector2();
-        bool _inside = false, _point_not_found = false;
+        bool _inside = false, _point_found = false;
         RaycastHit _hit = new RaycastHit();
         int safety = 100;
 
-        while (!_point_not_found)
+        while (!_point_found)
         {
             while (!_inside)
             {
@@ -113,9 +113,9 @@ public class СrazyBotsController : MonoBehaviour {
             var _spawn_ray = new Ray(_spawn_ray_origin, -Vector3.up);
 
             Physics.Raycast(_spawn_ray, out _hit, 500, layer_mask);
-            // Despite its name, _point_not_found turns true, ending the search, only when the ray
+            // _point_found turns true, ending the search, only when the ray
             // hits a collider on layer 0.
-            _point_not_found = _hit.collider != null && _hit.collider.gameObject.layer == 0;
+            _point_found = _hit.collider != null && _hit.collider.gameObject.layer == 0;
             _inside = false;
         }
 
