@@ -267,21 +267,21 @@ public class CarAI : MonoBehaviour {
 	/// </summary>
 	public GameObject FindStartNode()
 	{
-		GameObject go =gameObject;
+		GameObject nearest =gameObject;
 		
-		float tempDist = Mathf.Infinity;
+		float nearestDist = Mathf.Infinity;
 		Vector3 curPos = transform.position;
 		foreach (GameObject node in nodes)
 		{
 			float dist = Vector3.Distance(node.transform.position, curPos);
 			
-			if(dist < tempDist)
+			if(dist < nearestDist)
 			{
-				go = node;
-				tempDist = dist;
+				nearest = node;
+				nearestDist = dist;
 			}
 		}
-		return go;
+		return nearest;
 	}
 	
 	IEnumerator DoAction()
