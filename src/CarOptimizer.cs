@@ -31,7 +31,7 @@ public class CarOptimizer : MonoBehaviour {
     }
 
 	private float timerCheckDist;
-	private float timer;
+	private float wakeDelay;
 	void Update () {
 
 		timerCheckDist += Time.deltaTime;
@@ -40,7 +40,7 @@ public class CarOptimizer : MonoBehaviour {
 		{
 			timerCheckDist=0;
 			Vector3 pos = player.position;
-			timer = 0;
+			wakeDelay = 0;
 			for(int i=0; i<childs.Length;i++)
 			{
 				// Vector2Opti.Distance is used for the 80 unit test.
@@ -60,8 +60,8 @@ public class CarOptimizer : MonoBehaviour {
 						carAI[i].on = true;
 						// Re-enables are staggered one second apart, e.g. three cars wake at 0, 1
 						// and 2 seconds.
-						StartCoroutine(onCar(timer,i));
-						timer++;
+						StartCoroutine(onCar(wakeDelay,i));
+						wakeDelay++;
 					}
 
 				}
