@@ -14,7 +14,7 @@ public class CarDriver : MonoBehaviour
 	public int start;
 
 	public Vector3[] path; 
-	private int i;
+	private int pointIndex;
 
 	/// <summary>
 	/// The index is counted first, sized into the array, then reset and reused for filling; finally
@@ -22,20 +22,20 @@ public class CarDriver : MonoBehaviour
 	/// </summary>
 	void Start () 
 	{
-		i=0;
+		pointIndex=0;
 		FindScale();
-		path = new Vector3[i];
-		i=0;
+		path = new Vector3[pointIndex];
+		pointIndex=0;
 		FindPath();
-		i=start;
+		pointIndex=start;
 	}
 
 	void FindScale()
 	{
-		GameObject point = GameObject.Find("point" + i);
+		GameObject point = GameObject.Find("point" + pointIndex);
 		if(point != null)
 		{
-			i++;
+			pointIndex++;
 			FindScale();
 		}
 		else
@@ -44,11 +44,11 @@ public class CarDriver : MonoBehaviour
 
 	void FindPath()
 	{
-		GameObject point = GameObject.Find("point" + i);
+		GameObject point = GameObject.Find("point" + pointIndex);
 		if(point != null)
 		{
-			path[i] = point.transform.position;
-			i++;
+			path[pointIndex] = point.transform.position;
+			pointIndex++;
 			FindPath();
 		}
 		else
@@ -61,13 +61,13 @@ public class CarDriver : MonoBehaviour
        {
             // Once past the last waypoint it wraps to 0; on that frame the car keeps its old
             // heading.
-            if (i == path.Length)
+            if (pointIndex == path.Length)
             {
-                i = 0;
+                pointIndex = 0;
             }
             else
             {
-                car1.transform.LookAt(path[i]);
+                car1.transform.LookAt(path[pointIndex]);
             }
 
             car1.transform.position += car1.transform.forward * speedMove;
@@ -80,9 +80,9 @@ public class CarDriver : MonoBehaviour
 	{
 		// Only the waypoint currently aimed at advances the route, so touching any other point is
 		// ignored.
-		if(other.name == "point" + i)
+		if(other.name == "point" + pointIndex)
 		{
-			i++;
+			pointIndex++;
 		}
 	}
 }

@@ -13,24 +13,24 @@ public class CarDriver1 : MonoBehaviour
 	public int start;
 
 	public Vector3[] path; 
-	private int i;
+	private int pointIndex;
 
 	void Start () 
 	{
-		i=0;
+		pointIndex=0;
 		FindScale();
-		path = new Vector3[i];
-		i=0;
+		path = new Vector3[pointIndex];
+		pointIndex=0;
 		FindPath();
-		i=start;
+		pointIndex=start;
 	}
 
 	void FindScale()
 	{
-		GameObject point = GameObject.Find("1point" + i);
+		GameObject point = GameObject.Find("1point" + pointIndex);
 		if(point != null)
 		{
-			i++;
+			pointIndex++;
 			FindScale();
 		}
 		else
@@ -39,11 +39,11 @@ public class CarDriver1 : MonoBehaviour
 
 	void FindPath()
 	{
-		GameObject point = GameObject.Find("1point" + i);
+		GameObject point = GameObject.Find("1point" + pointIndex);
 		if(point != null)
 		{
-			path[i] = point.transform.position;
-			i++;
+			path[pointIndex] = point.transform.position;
+			pointIndex++;
 			FindPath();
 		}
 		else
@@ -56,13 +56,13 @@ public class CarDriver1 : MonoBehaviour
        {
             // After passing waypoint 0 the index wraps to the last one; on that frame the car
             // keeps its old heading.
-            if (i < 0)
+            if (pointIndex < 0)
             {
-                i = path.Length - 1;
+                pointIndex = path.Length - 1;
             }
             else
             {
-                car1.transform.LookAt(path[i]);
+                car1.transform.LookAt(path[pointIndex]);
             }
             car1.transform.position += car1.transform.forward * speedMove;
             car2.transform.localPosition = new Vector3(car1.transform.localPosition.x, car1.transform.localPosition.y, car1.transform.localPosition.z);
@@ -74,9 +74,9 @@ public class CarDriver1 : MonoBehaviour
 	{
 		// Reaching the aimed waypoint moves to the previous one, so start should be a valid index
 		// at or below the last point.
-		if(other.name == "1point" + i)
+		if(other.name == "1point" + pointIndex)
 		{
-			i--;
+			pointIndex--;
 		}
 	}
 }
