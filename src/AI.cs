@@ -20,7 +20,7 @@ public class AI : MonoBehaviour {
 	public float damping= 6f;
 	public int stateAnim;
 	public bool doesAnimations = true;
-	private GameObject tempNode;
+	private GameObject startNode;
 	public Transform trTrain4;
 	private float distMoveToS = 9f;
 	private GameObject preNode;
@@ -31,24 +31,24 @@ public class AI : MonoBehaviour {
 	public GameObject exitObj;
 	private bool exit;
 	private Animator animator;
-	private Vector3 tempPos;
+	private Vector3 startPos;
 	private Transform myTr;
 	private float randomDistCur;
 	void Start () {
 		StartC();
 	}
 	void StartC () {
-		// Runs once, because tempNode keeps the start node, so later calls from Activate return
+		// Runs once, because startNode keeps the start node, so later calls from Activate return
 		// early.
-		if(tempNode!=null){return;}
-		tempPos = transform.position;
+		if(startNode!=null){return;}
+		startPos = transform.position;
 		myTr = transform;
 		exit = false;
-		if(tempNode == null ){
+		if(startNode == null ){
 			curNode = FindStartNode();
 		}
 		
-		tempNode = curNode;	
+		startNode = curNode;	
 		if(curNode == null){
 			Debug.LogError("curNode==NULL");
 		}
@@ -62,9 +62,9 @@ public class AI : MonoBehaviour {
 		distMoveToS = 9f;
 		// On respawn the saved start node and position are restored rather than searched for
 		// again.
-		if(tempNode!=null){
-			curNode= tempNode;
-			transform.position = tempPos;
+		if(startNode!=null){
+			curNode= startNode;
+			transform.position = startPos;
 		}else{
 			StartC();
 		}
@@ -89,7 +89,7 @@ public class AI : MonoBehaviour {
 		}
 	}
 		// A null pick from FindNewNode falls back to the start node; without one the walker stands.
-		if(curNode == null){curNode= tempNode;}
+		if(curNode == null){curNode= startNode;}
 		if(curNode == null){return;}
 				// Look at the curNode
 		Quaternion rotation = Quaternion.LookRotation(curNode.transform.position - myTr.position);
@@ -125,11 +125,11 @@ public class AI : MonoBehaviour {
 		if(curNode ==null){return;}
 	}
 	public GameObject FindNewNode(){
-		int wtf = 10;
+		int triesLeft = 10;
 		possibleNodes = curNode.GetComponent<Waypoint>().possibleNodes;
 		// At most 10 random draws. With dontBackTrack, a draw equal to the previous node is
 		// rejected, so a node whose only neighbour is preNode, or none, yields null.
-		while(newNode==null&&possibleNodes.Length>0&&wtf-->0){
+		while(newNode==null&&possibleNodes.Length>0&&triesLeft-->0){
 			newNode = possibleNodes[Random.Range(0,possibleNodes.Length)];
 			if(dontBackTrack && newNode == preNode){
 				newNode=null;
