@@ -62,12 +62,12 @@ public class PeopleAISimple : MonoBehaviour
 		vPosCur = myTr.position;
 		// GetComponentsInChildren includes path itself at index 0, so points skips it; a path with
 		// no children gives an empty array and points[indexStart] throws.
-		Transform[] componentsInChildren = path.GetComponentsInChildren<Transform>();
-		points = new Vector3[componentsInChildren.Length - 1];
-		indexEnd = componentsInChildren.Length - 1;
+		Transform[] pathTransforms = path.GetComponentsInChildren<Transform>();
+		points = new Vector3[pathTransforms.Length - 1];
+		indexEnd = pathTransforms.Length - 1;
 		for (int i = 0; i < points.Length; i++)
 		{
-			points[i] = componentsInChildren[i + 1].transform.position;
+			points[i] = pathTransforms[i + 1].transform.position;
 			// The last point within 5 units of the spawn position wins, so walking starts from the
 			// nearest waypoint rather than the first.
 			if (Vector2Opti.Distance(points[i], vPosCur) < 5f)
