@@ -104,9 +104,7 @@ public class PeopleAISimple : MonoBehaviour
 			// Movement stops exactly on vTarget, which the equality checks below rely on to
 			// advance the index.
 			myTr.position = Vector3.MoveTowards(myTr.position, vTarget, Time.deltaTime * speed);
-			Vector3 vector = vTarget - vPosCur;
-			Quaternion quaternion = Quaternion.LookRotation(vector);
-			myTr.rotation = Quaternion.RotateTowards(myTr.rotation, quaternion, Time.deltaTime * smoothRot);
+			myTr.rotation = Quaternion.RotateTowards(myTr.rotation, Quaternion.LookRotation(vTarget - vPosCur), Time.deltaTime * smoothRot);
 		}
 		if (stateAI == PeopleAISimple.StateAI.Forw && myTr.position == vTarget)
 		{
