@@ -64,16 +64,16 @@ public class ManAI : MonoBehaviour
     IEnumerator Attack()
     {
         canAttack = false;
-        // Range with ints excludes the upper bound, so dist is 0 or 1 and the animation plays
+        // Range with ints excludes the upper bound, so roll is 0 or 1 and the animation plays
         // about half the time.
-        int dist = UnityEngine.Random.Range(0, 2);
+        int roll = UnityEngine.Random.Range(0, 2);
         anim.SetFloat("speed", 0);
         agent.Stop();
         SetState(3);
         transform.LookAt(player.position);
         // Keeps only yaw so the character does not tilt toward the player's height.
         transform.rotation = Quaternion.Euler(new Vector3(0, transform.rotation.eulerAngles.y, 0));
-        if (dist == 0)
+        if (roll == 0)
         {
             anim.SetTrigger("Attack");
         }
@@ -246,28 +246,28 @@ public class ManAI : MonoBehaviour
 
     void FindNewNode()
     {
-        int a;
+        int pick;
         var allNodes = curNode.GetComponent<Waypoint>().possibleNodes;
         // Rerolls until the pick differs from curNode; a waypoint whose only neighbour is itself
         // would loop forever, and an empty list throws.
         do
-        { a = randomNode.Next(0, allNodes.Length); } while (curNode == allNodes[a]);
-        curNode = allNodes[a].gameObject;
+        { pick = randomNode.Next(0, allNodes.Length); } while (curNode == allNodes[pick]);
+        curNode = allNodes[pick].gameObject;
         target = curNode.transform.position;
     }
 
     /// <summary>
     /// Values other than 0, 1 and 2 leave state unchanged.
     /// </summary>
-    public void SetState(int i)
+    public void SetState(int newState)
     {
-        if (i == 0)
+        if (newState == 0)
         {
             anim.SetFloat("speed", 1.1f);
             state = 0;
             agent.speed = 2;
         }
-        if (i == 1)
+        if (newState == 1)
         {//руинед
             if (typeName == "dog")
             {
@@ -282,7 +282,7 @@ public class ManAI : MonoBehaviour
             agent.speed = 6;
             target = transform.position + new Vector3(UnityEngine.Random.Range(-70, 70), 0, UnityEngine.Random.Range(-70, 70));
         }
-        if (i == 2)
+        if (newState == 2)
         {
             // After more than two head-butts a chase order turns into fleeing instead.
             if (headButted > 2)//поимели
