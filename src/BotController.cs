@@ -102,9 +102,9 @@ public class BotController : MonoBehaviour {
         if (err)
             return;
 
-        string newobj = GetRndObject();
+        string poolKey = GetRndObject();
 
-        GameObject obj = pull.Pop(newobj);
+        GameObject obj = pull.Pop(poolKey);
 
         obj.transform.position = spawnPos;
 
@@ -116,7 +116,7 @@ public class BotController : MonoBehaviour {
 
         if(node == null)
         {
-            node = new NPCNode(obj, newobj);
+            node = new NPCNode(obj, poolKey);
             all_inited_npc.Add(node);
             interr.OnDeath += OnItemDeath;
 
@@ -177,21 +177,21 @@ public class BotController : MonoBehaviour {
         error = false;
 
         Vector2 pos = new Vector2(); ;
-        bool cor1 = false;
-        bool cor2 = false;
+        bool inRadius = false;
+        bool isGrounded = false;
 
         RaycastHit hit = new RaycastHit();
 
 
         int count = 100;
-        while (!cor2)
+        while (!isGrounded)
         {
-            while (!cor1)
+            while (!inRadius)
             {
                 pos = Random.insideUnitCircle * max_spawn_radius;
                 // Samples inside the minimum radius are rejected, e.g. with min 20 and max 50 a
                 // sample at distance 15 is drawn again.
-                cor1 = pos.x * pos.x + pos.y * pos.y > min_spawn_radius * min_spawn_radius;
+                inRadius = pos.x * pos.x + pos.y * pos.y > min_spawn_radius * min_spawn_radius;
 
 
                 count--;
@@ -205,14 +205,14 @@ public class BotController : MonoBehaviour {
 
             // The ray starts _aux_height above the player and reaches 500 down, so ground more
             // than 300 below the player is missed.
-            Vector3 test = new Vector3(pos.x, _aux_height, pos.y) + MainConroller.Instance.player.transform.position;
+            Vector3 startPos = new Vector3(pos.x, _aux_height, pos.y) + MainConroller.Instance.player.transform.position;
 
-            Ray ray = new Ray(test, -Vector3.up);
+            Ray ray = new Ray(startPos, -Vector3.up);
             Physics.Raycast(ray, out hit, 500,layer_mask);
 
             // Only a hit on layer 0 counts; any other hit resamples the position.
-            cor2 = hit.collider != null && hit.collider.gameObject.layer == 0;
-            cor1 = false;
+            isGrounded = hit.collider != null && hit.collider.gameObject.layer == 0;
+            inRadius = false;
         }
         
 
@@ -236,9 +236,9 @@ public class BotController : MonoBehaviour {
         if (err)
             return;
 
-        string newobj = name;
+        string poolKey = name;
 
-        GameObject obj = pull.Pop(newobj);
+        GameObject obj = pull.Pop(poolKey);
 
         obj.transform.position = spawnPos;
 
@@ -248,7 +248,7 @@ public class BotController : MonoBehaviour {
 
         if(node == null)
         {
-            node = new NPCNode(obj, newobj);
+            node = new NPCNode(obj, poolKey);
             all_inited_npc.Add(node);
             interr.OnDeath += OnItemDeath;
 
