@@ -181,16 +181,16 @@ public class CopController : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// The first st star icons blink 7 times at 0.4-second intervals, then stay lit; the others go
-	/// out. star must hold at least st entries.
+	/// The first count star icons blink 7 times at 0.4-second intervals, then stay lit; the others go
+	/// out. star must hold at least count entries.
 	/// </summary>
-	IEnumerator PulseStars(int st)
+	IEnumerator PulseStars(int count)
 	{
 		for (int i = 0; i < 7; i++)
 		{
 			yield return new WaitForSeconds(0.4f);
 
-			for (int k = st - 1; k >= 0; k--)
+			for (int k = count - 1; k >= 0; k--)
 			{
 				star[k].SetActive(true);
 			}
@@ -204,7 +204,7 @@ public class CopController : MonoBehaviour {
 
 		}
 
-		for (int k = st - 1; k >= 0; k--)
+		for (int k = count - 1; k >= 0; k--)
         {
 			star[k].SetActive (true);
 		}
@@ -305,7 +305,7 @@ public class CopController : MonoBehaviour {
 
 		// The budget of 100 counts annulus samples across all raycast retries, so a position that
 		// keeps missing the ground also ends in an error.
-		int aux = 100;
+		int count = 100;
 
 		while (!isGrounded)
 		{
@@ -316,8 +316,8 @@ public class CopController : MonoBehaviour {
 				// 50 and a maximum of 100, about 75% of draws pass.
 				inRadius = (pos.x * pos.x + pos.y * pos.y) > (min_spawn_radius * min_spawn_radius);
 
-				aux--;
-				if (aux <= 0)
+				count--;
+				if (count <= 0)
 				{
 					error = true;
 					print("Err");
