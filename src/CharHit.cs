@@ -25,18 +25,18 @@ public class CharHit : MonoBehaviour
 			
 			Control.score += 10;
 			
-			GameObject rg = (GameObject)Instantiate(Resources.Load(""+ name + "1" , typeof(GameObject)));
-			rg.transform.position = new Vector3(transform.position.x , transform.position.y , transform.position.z);
-			rg.transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
-			res = rg.GetComponent<Respavn>();
+			GameObject ragdoll = (GameObject)Instantiate(Resources.Load(""+ name + "1" , typeof(GameObject)));
+			ragdoll.transform.position = new Vector3(transform.position.x , transform.position.y , transform.position.z);
+			ragdoll.transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
+			res = ragdoll.GetComponent<Respavn>();
 			res.reP = reP;
 			res.reR = reR;
 			res.objname = this.name;
 
-			GameObject otRb = (GameObject)Instantiate(Resources.Load("WhiteBlood" , typeof(GameObject)));
-			otRb.transform.position = new Vector3(transform.position.x, transform.position.y + 1.6f, transform.position.z);
-			otRb.transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
-			otRb.transform.parent = rg.transform;
+			GameObject blood = (GameObject)Instantiate(Resources.Load("WhiteBlood" , typeof(GameObject)));
+			blood.transform.position = new Vector3(transform.position.x, transform.position.y + 1.6f, transform.position.z);
+			blood.transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
+			blood.transform.parent = ragdoll.transform;
 			
 			// The ragdoll takes the pedestrian's slot in Hide.men so distance culling keeps
 			// working after the original is destroyed.
@@ -44,7 +44,7 @@ public class CharHit : MonoBehaviour
 			{
 				if(gameObject == Hide.men[i])
 				{
-					Hide.men[i] = rg;
+					Hide.men[i] = ragdoll;
 				}
 			}
 			
