@@ -54,13 +54,13 @@ public class Train : MonoBehaviour
 	private void Start()
 	{
 		myTr = base.transform;
-		GizmoPoint[] componentsInChildren = path.GetComponentsInChildren<GizmoPoint>();
+		GizmoPoint[] gizmoPoints = path.GetComponentsInChildren<GizmoPoint>();
 		// The first GizmoPoint found is skipped, so points holds only the ones after it.
-		points = new Vector3[componentsInChildren.Length - 1];
-		indexEnd = componentsInChildren.Length - 1;
+		points = new Vector3[gizmoPoints.Length - 1];
+		indexEnd = gizmoPoints.Length - 1;
 		for (int i = 0; i < points.Length; i++)
 		{
-			points[i] = componentsInChildren[i + 1].transform.position;
+			points[i] = gizmoPoints[i + 1].transform.position;
 		}
 		// Slot 0 stores the engine's start pose, slot j the pose of childs[j-1].
 		tempTrs = new TempTransform[childs.Length + 1];
