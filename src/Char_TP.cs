@@ -30,7 +30,7 @@ public class Char_TP : MonoBehaviour
     //контроллер чаарктера
     private CharacterController controller;
     //y в прошлом кадре
-    private float TpY;
+    private float previousY;
     //позиция респавна
     public Vector3 reP;
     //поворот респавна
@@ -94,7 +94,7 @@ public class Char_TP : MonoBehaviour
 
             // Gravity grows by gravityForce each frame the height changes and resets when it stays
             // equal, so a long fall speeds up linearly.
-            if (transform.position.y == TpY)
+            if (transform.position.y == previousY)
             {
                 g = gravityForce;
             }
@@ -102,7 +102,7 @@ public class Char_TP : MonoBehaviour
             {
                 g += gravityForce;
             }
-            TpY = transform.position.y;
+            previousY = transform.position.y;
 
             //Выключение анимации
             anim = 0;
