@@ -230,9 +230,7 @@ public class Control : MonoBehaviour
     void CheckTutorialCompletion()
     {
         // Help is 0 when never set, so the tutorial shows once and is then marked as seen.
-        int i = PlayerPrefs.GetInt("Help");
-
-        if (i == 0)
+        if (PlayerPrefs.GetInt("Help") == 0)
         {
             tutorial.SetActive(true);
             PlayerPrefs.SetInt("Help", 1);
