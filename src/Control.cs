@@ -145,9 +145,9 @@ public class Control : MonoBehaviour
             }
         }
     }
-    public static void AddAmmo(int s)
+    public static void AddAmmo(int amount)
     {
-        BazookaAmmo += s;
+        BazookaAmmo += amount;
     }
 
     private void LoseMessage()
@@ -328,9 +328,9 @@ public class Control : MonoBehaviour
     }
 
     //добавить очков игроку
-	public static void AddScore(int aH)
+	public static void AddScore(int amount)
     {
-        score += aH;
+        score += amount;
         control.coinsText.text = score.ToString();
         PlayerData.instance.SaveData();
         // The first score at mission and player level 0 raises the player to level 1 once.
