@@ -82,18 +82,18 @@ public class TaskController : MonoBehaviour
 		// items counted past it (one kill reported twice, a strike that breaks two) do not fire it again.
 		if (currentTask.questType == QuestType.Destroy)
 		{
-			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
+			ItemIncremented += delegate
 			{
 				progressText.text = infrostructur.ToString();
 				if (infrostructur == currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
-			});
+			};
 		}
 		if (currentTask.questType == QuestType.coinsForDestroy)
 		{
-			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
+			ItemIncremented += delegate
 			{
 				progressText.text = (infrostructur * 5).ToString();
 				// Progress shows five per destroyed item, so quantityActionRequired is in those
@@ -102,18 +102,18 @@ public class TaskController : MonoBehaviour
 				{
 					MissionCompleted();
 				}
-			});
+			};
 		}
 		if (currentTask.questType == QuestType.killAnimals)
 		{
-			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
+			ItemIncremented += delegate
 			{
 				progressText.text = animals.ToString();
 				if (animals == currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
-			});
+			};
 		}
 		if (currentTask.questType == QuestType.kill)
 		{
@@ -121,14 +121,14 @@ public class TaskController : MonoBehaviour
 			{
 				timer.StartTimer(currentTask.time, false);
 			}
-			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
+			ItemIncremented += delegate
 			{
 				progressText.text = progress.ToString();
 				if (progress == currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
-			});
+			};
 		}
 		if (currentTask.questType == QuestType.surviveTime)
 		{
@@ -136,36 +136,36 @@ public class TaskController : MonoBehaviour
 		}
 		if (currentTask.questType == QuestType.kik)
 		{
-			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
+			ItemIncremented += delegate
 			{
 				progressText.text = progress.ToString();
 				if (progress >= currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
-			});
+			};
 		}
 		if (currentTask.questType == QuestType.eatAndkill)
 		{
-			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
+			ItemIncremented += delegate
 			{
 				progressText.text = progress.ToString();
 				if (progress >= currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
-			});
+			};
 		}
 		if (currentTask.questType == QuestType.killMans)
 		{
-			ItemIncremented = (Action<ItemType>)Delegate.Combine(ItemIncremented, (Action<ItemType>)delegate
+			ItemIncremented += delegate
 			{
 				progressText.text = killmanes.ToString();
 				if (killmanes == currentTask.quantityActionRequired && MissionCompleted != null)
 				{
 					MissionCompleted();
 				}
-			});
+			};
 		}
 	}
 

@@ -19,11 +19,11 @@ public class Timer : MonoBehaviour
 	{
 		add
 		{
-			_timeRunOut = (Action)Delegate.Combine(_timeRunOut, value);
+			_timeRunOut += value;
 		}
 		remove
 		{
-			_timeRunOut = (Action)Delegate.Remove(_timeRunOut, value);
+			_timeRunOut -= value;
 		}
 	}
 
