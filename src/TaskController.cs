@@ -214,7 +214,7 @@ public class TaskController : MonoBehaviour
 
 	private void OnTriggerEnter(Collider col)
 	{
-		if (!(col.tag != "Player"))
+		if (col.tag == "Player")
 		{
 			correct_zone = true;
 			arrow.gameObject.SetActive(false);
@@ -223,7 +223,7 @@ public class TaskController : MonoBehaviour
 
 	private void OnTriggerExit(Collider col)
 	{
-		if (!(col.tag != "Player"))
+		if (col.tag == "Player")
 		{
 			correct_zone = false;
 			arrow.gameObject.SetActive(true);
