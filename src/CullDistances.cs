@@ -9,15 +9,13 @@ public class CullDistances : MonoBehaviour
     /// </summary>
     void Start()
     {
-        Camera cameraUnderTest = GetComponent<Camera>();
-        cameraUnderTest.layerCullDistances = distances;
+        GetComponent<Camera>().layerCullDistances = distances;
 
     }
 
     void Update()
     {
-        Camera cameraUnderTest = GetComponent<Camera>();
-        cameraUnderTest.layerCullDistances = distances;
+        GetComponent<Camera>().layerCullDistances = distances;
 
     }
 }
