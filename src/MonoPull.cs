@@ -10,9 +10,9 @@ public class MonoPull : MonoBehaviour {
 
 	public static MonoPull Instance;
 
-	Dictionary<string , List<PullNode>> hash;
+	Dictionary<string , List<PullNode>> pools;
 
-	Dictionary<string , GameObject> aux;
+	Dictionary<string , GameObject> templates;
 
 	class PullNode
 	{
@@ -26,16 +26,16 @@ public class MonoPull : MonoBehaviour {
 	public void Init()
 	{
 		Instance = this;
-		hash = new Dictionary<string, List<PullNode>>();
-		aux = new Dictionary<string, GameObject>();
+		pools = new Dictionary<string, List<PullNode>>();
+		templates = new Dictionary<string, GameObject>();
 		for (int i = 0; i < transform.childCount; i++) 
 		{
 			var tr = transform.GetChild(i);
-			hash.Add(tr.name , new List<PullNode>());
-			aux.Add(tr.name , tr.GetChild(0).gameObject);
+			pools.Add(tr.name , new List<PullNode>());
+			templates.Add(tr.name , tr.GetChild(0).gameObject);
 			for (int j = 1; j < tr.childCount; j++) 
 			{
-				hash[tr.name].Add(new PullNode(){obj = tr.GetChild(j).gameObject});
+				pools[tr.name].Add(new PullNode(){obj = tr.GetChild(j).gameObject});
 			}
 		}
 	}
@@ -44,7 +44,7 @@ public class MonoPull : MonoBehaviour {
 	{
 		// Reuses the first inactive node and only clones when none is free, so the pool grows but
 		// never shrinks.
-		var node = hash[key].Find(x=>!x.active);
+		var node = pools[key].Find(x=>!x.active);
 		if(node == null)
 			node = Extend (key);
 		node.active = true;
@@ -53,7 +53,7 @@ public class MonoPull : MonoBehaviour {
 	}
 	public void Return(GameObject obj , string key)
 	{
-		var node = hash[key].Find(x=>x.obj == obj);
+		var node = pools[key].Find(x=>x.obj == obj);
 		node.active = false;
 		node.obj.SetActive(false);
 	}
@@ -61,16 +61,16 @@ public class MonoPull : MonoBehaviour {
 	public void Return(GameObject obj)
 	{
 		// Searches every pool; First throws if the object belongs to none of them.
-		string key = hash.Where (x => x.Value.Find (y => y.obj == obj) != null).First().Key;
+		string key = pools.Where (x => x.Value.Find (y => y.obj == obj) != null).First().Key;
 		Return (obj, key);
 	}
 	PullNode Extend(string key)
 	{
 		// Clones go under the template's parent, beside the other instances of the same key.
-		var obj = GameObject.Instantiate (aux [key]);
-		obj.transform.SetParent (aux [key].transform.parent);
+		var obj = GameObject.Instantiate (templates [key]);
+		obj.transform.SetParent (templates [key].transform.parent);
 		PullNode node = new PullNode (){ obj = obj };
-		hash [key].Add (node);
+		pools [key].Add (node);
 		return node;
 	}
 }
