@@ -31,13 +31,13 @@ public class TextManager : MonoBehaviour
 	{
 		text.gameObject.SetActive(true);
 		text.color = textColor;
-		float curDuration = fadeDuration;
+		float totalDuration = fadeDuration;
 		while (fadeDuration > 0f)
 		{
 			yield return null;
 			text.gameObject.SetActive(true);
 			fadeDuration -= Time.deltaTime;
-			textColor.a = fadeDuration / curDuration;
+			textColor.a = fadeDuration / totalDuration;
 			text.color = textColor;
 		}
 		text.gameObject.SetActive(false);
