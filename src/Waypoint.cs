@@ -34,9 +34,8 @@ public class Waypoint : MonoBehaviour {
 		if(!manual){
 			// Calculate the heading
 			Vector3 fwd = transform.TransformDirection(Vector3.forward);
-			// Despite its name, left holds the local right axis.
-			Vector3 left = transform.TransformDirection(Vector3.right);
-			Vector3 _up = transform.TransformDirection(Vector3.up);
+			Vector3 right = transform.TransformDirection(Vector3.right);
+			Vector3 up = transform.TransformDirection(Vector3.up);
 			RaycastHit hit = new RaycastHit();			
 			// Each direction owns a fixed slot: forward 0, back 1, right 2, left 3, and with
 			// VertNode up 4 and down 5. A slot is written only if the array is long enough, and a
@@ -51,23 +50,23 @@ public class Waypoint : MonoBehaviour {
 				Debug.DrawLine (transform.position,hit.point,Color.red);		
 				if(possibleNodes.Length>1){possibleNodes[1] = hit.transform.gameObject;}				
 			}}	
-			if (Physics.Raycast(transform.position,left,out hit, searchRange))		
+			if (Physics.Raycast(transform.position,right,out hit, searchRange))		
 			{if(hit.transform.gameObject.tag == "Node"){				
 				Debug.DrawLine (transform.position,hit.point,Color.red);		
 				if(possibleNodes.Length>2){possibleNodes[2] = hit.transform.gameObject;}				
 			}}	
-			if (Physics.Raycast(transform.position,-left,out hit, searchRange))		
+			if (Physics.Raycast(transform.position,-right,out hit, searchRange))		
 			{if(hit.transform.gameObject.tag == "Node"){				
 				Debug.DrawLine (transform.position,hit.point,Color.red);		
 				if(possibleNodes.Length>3){possibleNodes[3] = hit.transform.gameObject;}				
 			}}
 			if(VertNode){		
-				if (Physics.Raycast(transform.position,_up,out hit, searchRange))		
+				if (Physics.Raycast(transform.position,up,out hit, searchRange))		
 				{if(hit.transform.gameObject.tag == "Node"){				
 					Debug.DrawLine (transform.position,hit.point,Color.red);		
 					if(possibleNodes.Length>4){possibleNodes[4] = hit.transform.gameObject;}				
 				}}	
-				if (Physics.Raycast(transform.position,-_up,out hit, searchRange))		
+				if (Physics.Raycast(transform.position,-up,out hit, searchRange))		
 				{if(hit.transform.gameObject.tag == "Node"){				
 					Debug.DrawLine (transform.position,hit.point,Color.red);		
 					if(possibleNodes.Length>5){possibleNodes[5] = hit.transform.gameObject;}				
