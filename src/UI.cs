@@ -28,12 +28,12 @@ public class UI : MonoBehaviour
 	/// </summary>
 	public static void ButtonPick (Camera GUICam, int id)
     {
-        RaycastHit hit; 
-        RaycastHit hit2; 
-        RaycastHit hit3; 
-        Ray ray;
-        Ray ray2;
-        Ray ray3;
+        RaycastHit touchHit; 
+        RaycastHit pressHit; 
+        RaycastHit pointerHit; 
+        Ray touchRay;
+        Ray pressRay;
+        Ray pointerRay;
         //проверяем тип ввода: мышь или тачпад
         if (TouchPad == true)
         { 
@@ -47,9 +47,9 @@ public class UI : MonoBehaviour
                     // fire butt while another is still down.
                     if (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
                     {
-                        ray = GUICam.ScreenPointToRay (new Vector3 (touch.position.x, touch.position.y, -100));
-                        Physics.Raycast (ray, out hit);
-                        if (hit.collider != null && Click == 0)
+                        touchRay = GUICam.ScreenPointToRay (new Vector3 (touch.position.x, touch.position.y, -100));
+                        Physics.Raycast (touchRay, out touchHit);
+                        if (touchHit.collider != null && Click == 0)
                         {
                             Click = 1;
                         }
@@ -73,15 +73,15 @@ public class UI : MonoBehaviour
                 {
                     if (Input.GetMouseButton (0))
                     {
-                        ray2 = GUICam.ScreenPointToRay(new Vector3 (Input.mousePosition.x, Input.mousePosition.y, -100));
-                        Physics.Raycast (ray2, out hit2);
-                        if (hit2.collider != null)
+                        pressRay = GUICam.ScreenPointToRay(new Vector3 (Input.mousePosition.x, Input.mousePosition.y, -100));
+                        Physics.Raycast (pressRay, out pressHit);
+                        if (pressHit.collider != null)
                         {
-                            x = hit2.point.x;
-                            y = hit2.point.y;
-                            x1 = hit2.collider.transform.position.x;
-                            y1 = hit2.collider.transform.position.y;
-                            button = hit2.collider.name; 
+                            x = pressHit.point.x;
+                            y = pressHit.point.y;
+                            x1 = pressHit.collider.transform.position.x;
+                            y1 = pressHit.collider.transform.position.y;
+                            button = pressHit.collider.name; 
                             if (UI.Click == 0)
                             {
                                 UI.Click = 1;
@@ -106,11 +106,11 @@ public class UI : MonoBehaviour
                 {
                     // The raycast result is not checked; with no collider hit the point is zero,
                     // so x and y fall back to 0.
-                    ray3 = GUICam.ScreenPointToRay(new Vector3 (Input.mousePosition.x, Input.mousePosition.y, -100));
-                    Physics.Raycast(ray3, out hit3);
+                    pointerRay = GUICam.ScreenPointToRay(new Vector3 (Input.mousePosition.x, Input.mousePosition.y, -100));
+                    Physics.Raycast(pointerRay, out pointerHit);
                     { 
-                        x = hit3.point.x;
-                        y = hit3.point.y;
+                        x = pointerHit.point.x;
+                        y = pointerHit.point.y;
                     }
                 }
             }
