@@ -26,9 +26,9 @@ public class PlayerDizzyEffect : MonoBehaviour
         MainConroller.Instance.taskController.ItemIncremented += HealthPackOffsDizzy;
     }
 
-    private void HealthPackOffsDizzy(ItemType obj)
+    private void HealthPackOffsDizzy(ItemType item)
     {
-        if (obj == ItemType.HealthPack)
+        if (item == ItemType.HealthPack)
         {
             TurnOnDizzy(false);
         }
