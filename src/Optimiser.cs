@@ -49,12 +49,12 @@ public class Optimiser : MonoBehaviour
         {
             timerCheckDist = 0;
             // ищем позицию игрока
-            Vector3 pP = player.position;
+            Vector3 playerPosition = player.position;
             // отдельный цикл для скриптов
             for (int i = 0; i < childs.Length; i++)
             {
                 // лазим по всем объектам перс и проверяем дистанцию до игрока
-                float distance = Vector2Opti.Distance(pP, childs[i].position);
+                float distance = Vector2Opti.Distance(playerPosition, childs[i].position);
 
                 // больше радиуса заданного- отключаем скрипты
 
