@@ -62,12 +62,12 @@ public class PeopleAISimple : MonoBehaviour
 		vPosCur = myTr.position;
 		// GetComponentsInChildren includes path itself at index 0, so points skips it; a path with
 		// no children gives an empty array and points[indexStart] throws.
-		Transform[] componentsInChildren = path.GetComponentsInChildren<Transform>();
-		points = new Vector3[componentsInChildren.Length - 1];
-		indexEnd = componentsInChildren.Length - 1;
+		Transform[] pathTransforms = path.GetComponentsInChildren<Transform>();
+		points = new Vector3[pathTransforms.Length - 1];
+		indexEnd = pathTransforms.Length - 1;
 		for (int i = 0; i < points.Length; i++)
 		{
-			points[i] = componentsInChildren[i + 1].transform.position;
+			points[i] = pathTransforms[i + 1].transform.position;
 			// The last point within 5 units of the spawn position wins, so walking starts from the
 			// nearest waypoint rather than the first.
 			if (Vector2Opti.Distance(points[i], vPosCur) < 5f)
@@ -104,9 +104,7 @@ public class PeopleAISimple : MonoBehaviour
 			// Movement stops exactly on vTarget, which the equality checks below rely on to
 			// advance the index.
 			myTr.position = Vector3.MoveTowards(myTr.position, vTarget, Time.deltaTime * speed);
-			Vector3 vector = vTarget - vPosCur;
-			Quaternion quaternion = Quaternion.LookRotation(vector);
-			myTr.rotation = Quaternion.RotateTowards(myTr.rotation, quaternion, Time.deltaTime * smoothRot);
+			myTr.rotation = Quaternion.RotateTowards(myTr.rotation, Quaternion.LookRotation(vTarget - vPosCur), Time.deltaTime * smoothRot);
 		}
 		if (stateAI == PeopleAISimple.StateAI.Forw && myTr.position == vTarget)
 		{
