@@ -217,13 +217,13 @@ public class CrazyBot : MonoBehaviour
     void FindTarget()
     {
         // With fewer than three live bots the bot waits instead of picking a target.
-        if (СrazyBotsController.Instance.aLiveBots.Count < 3)
+        if (CrazyBotsController.Instance.aLiveBots.Count < 3)
         {
             Waiting();
             return;
         }
         // Index 0 picks the player. Index n picks aLiveBots[n - 1], up to the last live bot.
-        int random = UnityEngine.Random.Range(0, СrazyBotsController.Instance.aLiveBots.Count + 1);
+        int random = UnityEngine.Random.Range(0, CrazyBotsController.Instance.aLiveBots.Count + 1);
         if (random == 0)
         {
             targetTransform = player;
@@ -232,13 +232,13 @@ public class CrazyBot : MonoBehaviour
         else
         {
             // The bot drew itself, so it draws again by recursion.
-            if (СrazyBotsController.Instance.aLiveBots[random - 1] == gameObject)
+            if (CrazyBotsController.Instance.aLiveBots[random - 1] == gameObject)
             {
                 FindTarget();
             }
             else
             {
-                targetTransform = СrazyBotsController.Instance.aLiveBots[random - 1].transform;
+                targetTransform = CrazyBotsController.Instance.aLiveBots[random - 1].transform;
                 RunToTarget();
             }
         }
@@ -307,7 +307,7 @@ public class CrazyBot : MonoBehaviour
         indicator.value = (float)currentHealth / health;
         if (currentHealth <= 0)
         {
-            if (СrazyBotsController.Instance.aLiveBots.Remove(gameObject)) СrazyBotsController.Instance.poolBots.Add(gameObject);
+            if (CrazyBotsController.Instance.aLiveBots.Remove(gameObject)) CrazyBotsController.Instance.poolBots.Add(gameObject);
             gameObject.SetActive(false);
             return false;
         }
@@ -351,7 +351,7 @@ public class CrazyBot : MonoBehaviour
         if (currentHealth <= 0)
         {
             MainConroller.Instance.taskController.IncrementItem(itemType);
-            if (СrazyBotsController.Instance.aLiveBots.Remove(gameObject)) СrazyBotsController.Instance.poolBots.Add(gameObject);
+            if (CrazyBotsController.Instance.aLiveBots.Remove(gameObject)) CrazyBotsController.Instance.poolBots.Add(gameObject);
             gameObject.SetActive(false);
         }
     }

@@ -89,10 +89,10 @@ public class NpcTests : GameTest
     }
 
     // The crazy bots' spawner with its prefab and the bots already pooled in the scene.
-    static СrazyBotsController Crazy(int number, int pooled = 0, float min = 5, float max = 20)
+    static CrazyBotsController Crazy(int number, int pooled = 0, float min = 5, float max = 20)
     {
         var root = Scenes.Root("CrazyBots");
-        var bots = Add<СrazyBotsController>(root);
+        var bots = Add<CrazyBotsController>(root);
         bots.prefabs = new[] { CrazyBot(Prefab("CrazyBot", "CrazyBot")) }; bots.aLiveBots = new List<GameObject>();
         bots.poolBots = new List<GameObject>();
         for (int i = 0; i < pooled; i++)
@@ -429,7 +429,7 @@ public class NpcTests : GameTest
         var police = CopController.Instance;
         var coins = BotController.Instance;
         coins.gameObject.SetActive(spawner == "coins"); // the one spawner that samples
-        СrazyBotsController crazy = null;
+        CrazyBotsController crazy = null;
         if (spawner == "cops") { police.prefabs = new[] { Cop(0, 0, "") }; police.aggroLvl = 10; police.min_spawn_radius = r; police.max_spawn_radius = 25; }
         if (spawner == "coins") { coins.min_spawn_radius = r; coins.max_spawn_radius = 25; }
         if (spawner == "crazy") crazy = Crazy(2, 0, r, 25);

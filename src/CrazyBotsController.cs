@@ -8,9 +8,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class СrazyBotsController : MonoBehaviour {
+public class CrazyBotsController : MonoBehaviour {
 
-    public static СrazyBotsController Instance;
+    public static CrazyBotsController Instance;
 
     public GameObject[] prefabs;     // ботов
     public List<GameObject> aLiveBots;
