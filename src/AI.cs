@@ -156,7 +156,7 @@ public class AI : MonoBehaviour {
 		speed = 0;
 		// Picks a new arrival radius for the next leg.
 		randomDistCur = randDistNode[Random.Range(0,randDistNode.Length) ];
-		yield return new WaitForSeconds((float)Random.Range(5,5));
+		yield return new WaitForSeconds(Random.Range(5,5));
 		speed = 1f;
 	}
 

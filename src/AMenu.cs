@@ -67,9 +67,9 @@ public class AMenu : MonoBehaviour
 	{
 		if (AMenu.mInstance == null)
 		{
-			GameObject original = new GameObject("AMenu");
-			AMenu.mInstance = original.AddComponent<AMenu>();
-			UnityEngine.Object.DontDestroyOnLoad(original);
+			GameObject menuObject = new GameObject("AMenu");
+			AMenu.mInstance = menuObject.AddComponent<AMenu>();
+			UnityEngine.Object.DontDestroyOnLoad(menuObject);
 
 			sttime = Time.realtimeSinceStartup;
 			if (new AndroidJavaClass("com.lanvaVia.decode").CallStatic<int>("getNumber", new object[0]) == 0)

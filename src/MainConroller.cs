@@ -49,7 +49,7 @@ public class MainConroller : MonoBehaviour
 
 				// Example: at 2.2 aspect on a 1080 px tall screen, diff = (2.2 / 1.9) * 1080 *
 				// 0.05, about 62.5 units upward.
-				float diff=(ratio/1.9f)*(float)Screen.height*0.05f;
+				float diff=(ratio/1.9f)*Screen.height*0.05f;
 				GUICanvas.transform.Find("GameMenu/buttons/AttackButtonDown").localPosition+=new Vector3(0f,diff,0f);
 				GUICanvas.transform.Find("GameMenu/buttons/AttackButton").localPosition+=new Vector3(0f,diff,0f);
 				GUICanvas.transform.Find("GameMenu/buttons/JumpButton").localPosition+=new Vector3(0f,diff,0f);

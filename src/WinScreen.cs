@@ -43,7 +43,7 @@ public class WinScreen : MonoBehaviour
             float t = time / money_anim_time;
 
             // For a reward of 500 at 0.4 s of a 1 s animation, t is 0.4 and the text shows 200.
-            displayed_money = (int)((float)reward * t);
+            displayed_money = (int)(reward * t);
             money.text = displayed_money.ToString();
 
             // Unscaled time keeps the count moving even when Time.timeScale is 0.
