@@ -44,24 +44,24 @@ public class CarHit : MonoBehaviour
 			GetComponent<AudioSource>().PlayOneShot(deathA);
 			// The prefab is loaded by name plus "1", so a "PLAYER1" resource must exist in
 			// Resources.
-			GameObject rg = (GameObject)Instantiate(Resources.Load(""+ other.name + "1" , typeof(GameObject)));
-			rg.transform.position = new Vector3(other.transform.position.x , other.transform.position.y , other.transform.position.z);
-			rg.transform.eulerAngles = new Vector3(other.transform.eulerAngles.x, other.transform.eulerAngles.y, other.transform.eulerAngles.z);
+			GameObject ragdoll = (GameObject)Instantiate(Resources.Load(""+ other.name + "1" , typeof(GameObject)));
+			ragdoll.transform.position = new Vector3(other.transform.position.x , other.transform.position.y , other.transform.position.z);
+			ragdoll.transform.eulerAngles = new Vector3(other.transform.eulerAngles.x, other.transform.eulerAngles.y, other.transform.eulerAngles.z);
 			// The ragdoll is renamed PLAYER so Hide and other lookups by that name find it while
 			// the real player is gone.
-			rg.name = "PLAYER";
+			ragdoll.name = "PLAYER";
 			charTP = other.GetComponent<Char_TP>();
-			rest = rg.GetComponent<Restart>();
+			rest = ragdoll.GetComponent<Restart>();
 			// Respawn pose comes from the destroyed player's Char_TP, so the player object must
 			// carry that component.
 			rest.reP = charTP.reP;
 			rest.reR = charTP.reR;
-			rest.objname = rg.name;
+			rest.objname = ragdoll.name;
 			
-			GameObject blRg = (GameObject)Instantiate(Resources.Load("WhiteBlood" , typeof(GameObject)));
-			blRg.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            blRg.transform.eulerAngles = new Vector3(other.transform.eulerAngles.x, other.transform.eulerAngles.y, other.transform.eulerAngles.z);
-            blRg.transform.parent = rg.transform;
+			GameObject blood = (GameObject)Instantiate(Resources.Load("WhiteBlood" , typeof(GameObject)));
+			blood.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
+            blood.transform.eulerAngles = new Vector3(other.transform.eulerAngles.x, other.transform.eulerAngles.y, other.transform.eulerAngles.z);
+            blood.transform.parent = ragdoll.transform;
             
             Destroy(other.gameObject);
             hit = true;
