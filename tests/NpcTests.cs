@@ -407,7 +407,7 @@ public class NpcTests : GameTest
         Scenes.Activate();
         Seconds(3);
         Assert.True(Flat(bot.transform.position, car.transform.position) > 5); // knocked away
-        Assert.Equal(0f, bot.transform.position.y, 2);
+        Assert.Equal(1f, bot.transform.position.y, 2); // its capsule (height 2) rests on the ground
         AssertNoExceptions();
     }
 

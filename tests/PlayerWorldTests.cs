@@ -381,6 +381,7 @@ public class PlayerWorldTests : GameTest
         Find("Man1").transform.position = new Vector3(0, 1, 2);
         Run(0.1f);
         PlayerData.attak1lvl = 11;
+        if (stomp) Player.transform.position = new Vector3(0, 5, 0); // above where the knocked goat's reach sphere rests it
         Press("JumpButton");
         Run(0.3f);
         var at = Player.transform.position;
@@ -528,13 +529,18 @@ public class PlayerWorldTests : GameTest
         Assert.Equal(knocked, !character.enabled);
         Assert.Equal(before + gold, Gold);
         if (tag == "Car") Assert.True(car.GetComponent<CarAI>().onfire);
-        float y = Player.transform.position.y;
         Run(1f);
-        Assert.Equal(knocked, Player.transform.position.y < y - 0.3f); // a knocked goat falls back
+        Assert.Equal(knocked ? 3f : 1f, Player.transform.position.y, 2); // a knocked goat rests on its reach sphere
         Run(4f);
         Assert.True(character.enabled);
         Assert.True(Player.GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(1f, Time.timeScale);
+        Run(1f);
+        var at = Player.transform.position;
+        Input.SetKey(KeyCode.W, true);
+        try { Run(0.5f); } finally { Input.SetKey(KeyCode.W, false); }
+        Assert.Equal(1f, at.y, 2); // back on its feet on the ground
+        Assert.True(Vector3.Distance(Player.transform.position, at) > 2 && Player.transform.position.y == at.y, "from " + at + " to " + Player.transform.position);
         AssertNoExceptions();
     }
 

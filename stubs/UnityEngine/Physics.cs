@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (see README.md): colliders with world bounds, trigger messages,
 // raycasts, Rigidbody motion, CharacterController and NavMeshAgent. No collision response, except
 // that a CharacterController moving down and a body falling under gravity stop on the top of the
-// solid collider beneath them; solid contacts of a moving body only send OnCollisionEnter.
+// solid collider beneath them (a body with the lowest point of its solid colliders); solid contacts
+// of a moving body only send OnCollisionEnter.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -296,9 +297,13 @@ namespace UnityEngine
             if (isKinematic) return;
             if (useGravity) velocity += Physics.gravity * dt;
             Vector3 step = velocity * dt, at = transform.position;
-            // A falling body comes to rest on the top of the solid collider under its position.
+            // A falling body comes to rest with the lowest point of its solid colliders (its position,
+            // where it has none) on the top of the solid collider under its position; one that is
+            // sunk into that collider is lifted onto it.
             float floor = useGravity && step.y < 0f ? Physics.Floor(transform, at) : float.MinValue;
-            if (at.y + step.y < floor) { step.y = floor - at.y; velocity.y = 0f; }
+            float lowest = GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && c.Live && c.attachedRigidbody == this)
+                .Select(c => c.bounds.min.y).DefaultIfEmpty(at.y).Min();
+            if (lowest + step.y < floor) { step.y = floor - lowest; velocity.y = 0f; }
             transform.position += step;
         }
     }
