@@ -300,10 +300,13 @@ namespace UnityEngine
             // A falling body comes to rest with the lowest point of its solid colliders (its position,
             // where it has none) on the top of the solid collider under its position; one that is
             // sunk into that collider is lifted onto it.
-            float floor = useGravity && step.y < 0f ? Physics.Floor(transform, at) : float.MinValue;
-            float lowest = GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && c.Live && c.attachedRigidbody == this)
-                .Select(c => c.bounds.min.y).DefaultIfEmpty(at.y).Min();
-            if (lowest + step.y < floor) { step.y = floor - lowest; velocity.y = 0f; }
+            if (useGravity && step.y < 0f)
+            {
+                float floor = Physics.Floor(transform, at);
+                float lowest = GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && c.Live && c.attachedRigidbody == this)
+                    .Select(c => c.bounds.min.y).DefaultIfEmpty(at.y).Min();
+                if (lowest + step.y < floor) { step.y = floor - lowest; velocity.y = 0f; }
+            }
             transform.position += step;
         }
     }
